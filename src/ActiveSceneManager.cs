@@ -98,7 +98,7 @@ public class ActiveSceneManager : MonoBehaviour
 	OnActivateComplete (SMSReturn Return)
 	{
 		// Failed or cancelled payments leave the screen unchanged, so the player can try again.
-		if (Return.Result == SMSResult.Ok) {
+		if (Return.Result == SMSResult.Succeeded) {
 			//
 			// 지불이 정상 처리 되었으면 3스테이지를 활성화 시킨다.
 			GameInfo.Singleton.User.CanEnterInfinite = true;

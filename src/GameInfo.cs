@@ -746,7 +746,7 @@ public class GameInfo : MonoBehaviour
 		// Success.
 		Ret.Result = (SMSResult)(int.Parse(tokens[1]) - 1);
 
-		if(Ret.Result == SMSResult.Success) {
+		if(Ret.Result == SMSResult.Succeeded) {
 		    // PayContext holds the item passed to the last TryPayment call, so its price is what
 		    // gets added to the spending totals.
 		    int cash = SMS.PayContext.iCash;
@@ -819,7 +819,7 @@ public class GameInfo : MonoBehaviour
 	{
 		if(ActivateNotify != null) ActivateNotify();
 		
-        if(Return.Result == SMSResult.Success)
+        if(Return.Result == SMSResult.Succeeded)
         {
             Singleton.User.CanEnterInfinite = true;
             Singleton.EnableStage(3,true);

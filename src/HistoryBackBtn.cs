@@ -50,7 +50,6 @@ public class HistoryBackBtn : MonoBehaviour
 			bool bSkip;
 			switch (prevScene)
 			{
-			case SceneName.GameMain:	// This should not happen
 			case SceneName.TutorialScene_PlayGame:
 			case SceneName.Score:
 			case SceneName.OTTWolf:

@@ -293,7 +293,7 @@ public class MainMenuManager : MonoBehaviour {
 			{
 				uiCharInfoPanel.transform.FindChild("Cha_Info_3").FindChild("Cha_Info_Label").gameObject.GetComponent<UILabel>().text = EquipSkinInfo.sDesc;
 			}
-			else if (ESkinSkill.DoubleTime <= EquipSkinInfo.eSkill && EquipSkinInfo.eSkill <= ESkinSkill.FeverTime)
+			else if (ESkinSkill.KillOneShot <= EquipSkinInfo.eSkill && EquipSkinInfo.eSkill <= ESkinSkill.MultipleGold)
 			{
 				uiCharInfoPanel.transform.FindChild("Cha_Info_3").FindChild("Cha_Info_Label").gameObject.GetComponent<UILabel>().text = string.Format(EquipSkinInfo.sDesc, GameInfo.Singleton.User.SkinSkillParam);
 			}
@@ -562,10 +562,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	public void OnPanelButton(MenuPanel panel, MenuAction action, int iIndex = 0)
 	{
-		if (action == MenuAction.NONE)
-		{
-		}
-		else if (action == MenuAction.SwitchToChar || action == MenuAction.OpenCharInfo)
+		if (action == MenuAction.SwitchToChar || action == MenuAction.OpenCharInfo)
 		{
 			if (activePanel != uiCharInfoPanel)
 			{
@@ -763,7 +760,7 @@ public class MainMenuManager : MonoBehaviour {
 	/// </summary>
 	void OnUnlockItemComplete(SMSReturn Return)
 	{
-		if (Return.Result == SMSResult.Success)
+		if (Return.Result == SMSResult.Succeeded)
 		{
 			uiItemShopPanel.GetComponent<ItemShopManager>().OnUnlockItem(true, buyContext.iLookupId);
 		}
@@ -794,7 +791,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	void OnBuyItemInCashComplete(SMSReturn Return)
 	{
-		if (Return.Result == SMSResult.Success)
+		if (Return.Result == SMSResult.Succeeded)
 		{
 			uiItemShopPanel.GetComponent<ItemShopManager>().OnBuyItemInCash(true, buyContext.iLookupId);
 		}
@@ -864,7 +861,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	void OnBuySkinComplete(SMSReturn Return)
 	{
-		if (Return.Result == SMSResult.Success)
+		if (Return.Result == SMSResult.Succeeded)
 		{
 			uiSkinShopPanel.GetComponent<SkinShopManager>().OnSkinPurchased(true, buyContext.iLookupId);
 		}
@@ -878,7 +875,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	void OnBuyGoldComplete(SMSReturn Return)
 	{
-		if (Return.Result == SMSResult.Success)
+		if (Return.Result == SMSResult.Succeeded)
 		{
 			uiItemShopPanel.GetComponent<ItemShopManager>().OnBuyGoldComplete(true, buyContext.iLookupId);
 		}
@@ -892,7 +889,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	void OnBuyRibComplete(SMSReturn Return)
 	{
-		if (Return.Result == SMSResult.Success)
+		if (Return.Result == SMSResult.Succeeded)
 		{
 			uiItemShopPanel.GetComponent<ItemShopManager>().OnBuyRibComplete(true, buyContext.iLookupId);
 		}
@@ -909,7 +906,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	void OnUnlockSlotComplete(SMSReturn Return)
 	{
-		if (Return.Result == SMSResult.Success)
+		if (Return.Result == SMSResult.Succeeded)
 		{
 			// Unlike the gold path, nothing is deducted here, because the payment itself covered
 			// the unlock.
@@ -928,7 +925,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	void OnCashLevelUpComplete(SMSReturn Return)
 	{
-		if (Return.Result == SMSResult.Success)
+		if (Return.Result == SMSResult.Succeeded)
 		{
 			// A successful cash level-up grants ten levels, called with false as the second
 			// argument, where the normal level-up passes true.

@@ -520,7 +520,7 @@ public class NPCManager : MonoBehaviour
       else
         this.animation.Play(stringArray[0]);
     }
-    else if (eOption == EAnimEventOption.AEO_ChangeSprite)
+    else if (eOption == EAnimEventOption.AEO_ChangeFrame)
     {
       UISprite component = this.obNpc.GetComponent<UISprite>();
       string[] strArray = new string[1]{ "/" };

@@ -1,13 +1,5 @@
 using UnityEngine;
 
-public enum NavBtn
-{
-	ToHome,
-	ToStage,
-	ToRetry,
-	ToNext
-}
-
 public class NavigateBtnHandler : MonoBehaviour
 {
 	public ScoreSceneManager ScoreMgr;

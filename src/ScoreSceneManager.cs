@@ -289,7 +289,7 @@ public class ScoreSceneManager : MonoBehaviour
 		uiPanel.transform.FindChild ("BTN_Retry")
 							.GetComponent<NavigateBtnHandler> ().Enabled = true;
 
-		if (Return.Result == SMSResult.Ok) {
+		if (Return.Result == SMSResult.Succeeded) {
 			GameInfo.Singleton.User.iRib += 5;
 
 			// 결과 처리는 핸들러로 위임한다.
@@ -301,7 +301,7 @@ public class ScoreSceneManager : MonoBehaviour
 	void
 	OnBuyGoldIncComplete (SMSReturn Return)
 	{
-		if (Return.Result == SMSResult.Ok) {
+		if (Return.Result == SMSResult.Succeeded) {
 			SSaleItem GoldIncPayment = GameInfo.Singleton.GetSaleItemInfo (4010001);
 			// The base gold is multiplied by the product count and credited in full; the base
 			// amount was not credited before this. Example: 120 gold x 3 = 360.

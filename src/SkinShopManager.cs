@@ -37,11 +37,11 @@ public class SkinShopManager : MonoBehaviour
                 uiSkins[index].transform.FindChild("SkinImage").FindChild("SkinImage").gameObject.GetComponent<UISprite>().atlas = GameInfo.Singleton.GetSkinAtlas(skin.sIcon);
                 
                 // skin desc
-                if (skin.eSkill == ESkinSkill.NoSkill)
+                if (skin.eSkill == ESkinSkill.None)
                 {
                     uiSkins[index].transform.FindChild("SkinSkillInfo").FindChild("SkinSkillInfo").gameObject.GetComponent<UILabel>().text = skin.sDesc;
                 }
-                else if(skin.eSkill >= ESkinSkill.KillBatterBullet && skin.eSkill <= ESkinSkill.KillVipBullet)
+                else if(skin.eSkill >= ESkinSkill.KillOneShot && skin.eSkill <= ESkinSkill.KillAll)
                 {
                     uiSkins[index].transform.FindChild("SkinSkillInfo").FindChild("SkinSkillInfo").gameObject.GetComponent<UILabel>().text = string.Format(skin.sDesc, skin.iPercent);
                 }

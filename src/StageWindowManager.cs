@@ -35,7 +35,7 @@ public class StageWindowManager : MonoBehaviour
         uiPanel = uiCamera.transform.GetChild(0).FindChild("UIPanel").gameObject;
         uiStage = uiPanel.transform.FindChild("StageInfo").gameObject;
 
-        if (stageType == StageType.Normal)
+        if (stageType == StageType.Stage)
         {
             // create clear pig count
             uiClearCount = uiStage.transform.FindChild("Piggy_Type").gameObject;
@@ -93,7 +93,7 @@ public class StageWindowManager : MonoBehaviour
     //-------------------------------------------------------------
     public void RefreshStages(int iDispStage)
     {
-        if (stageType == StageType.Normal)
+        if (stageType == StageType.Stage)
         {
             int endStage = (GameInfo.Singleton.Stages % 2) == 0 ? GameInfo.Singleton.Stages / 2 : (GameInfo.Singleton.Stages);
             if (GameInfo.Singleton.eGameDifficulty == EGameDifficultyMode.GDM_Normal)
@@ -223,7 +223,7 @@ public class StageWindowManager : MonoBehaviour
         {
             case StageAction.Exit: break;
             case StageAction.GoToPrev:
-                if (stageType == StageType.Normal)
+                if (stageType == StageType.Stage)
                 {
                     if (GameInfo.Singleton.eGameDifficulty == EGameDifficultyMode.GDM_Normal)
                     {
@@ -240,7 +240,7 @@ public class StageWindowManager : MonoBehaviour
                 }
                 break;
             case StageAction.GoToNext:
-                if (stageType == StageType.Normal)
+                if (stageType == StageType.Stage)
                 {
                     if (GameInfo.Singleton.eGameDifficulty == EGameDifficultyMode.GDM_Normal)
                     {
@@ -257,7 +257,7 @@ public class StageWindowManager : MonoBehaviour
                 }
                 break;
             case StageAction.Play:
-                if (stageType == StageType.Normal)
+                if (stageType == StageType.Stage)
                 {
                     GameInfo.Singleton.CurrentStage = StageInfo.iStage - 1;
                     Application.LoadLevel("OTTWolf");
@@ -319,7 +319,7 @@ public class StageWindowManager : MonoBehaviour
     //-------------------------------------------------------------
     void OnChinaBookActivated(SMSReturn Return)
     {
-        if (Return.Result == ESMSResult.Succeed)
+        if (Return.Result == SMSResult.Succeeded)
         {
             GameInfo.Singleton.PlayEffectSound(acUnlock);
 

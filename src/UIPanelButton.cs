@@ -41,7 +41,7 @@ public class UIPanelButton : MonoBehaviour
 				uiParent.GetComponent<LoadingSceneManager>().CloseAbout();
 			} else if(panel == MenuPanel.Loading) {
 				uiParent.GetComponent<GameOptionManager>().OnPanelButton(action, index);
-			} else if(action == MenuAction.Cancel || MenuPanel.Character <= panel && panel <= MenuPanel.EquipedItem) {
+			} else if(MenuPanel.MainMenu <= panel && panel <= MenuPanel.CharInven) {
 				uiParent.GetComponent<MainMenuManager>().OnPanelButton(panel, action, index);
 			} else if(panel == MenuPanel.SkinShop) {
 				uiParent.GetComponent<SkinShopManager>().OnPanelButton(action, index);

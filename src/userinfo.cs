@@ -1282,7 +1282,7 @@ public class UserInfo
 					if (iPos == -1)
 					{
 						sbOut.Append(strContent);
-						index = iQuote;
+						index = iQuote + 1;
 					}
 					else
 					{

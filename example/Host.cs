@@ -1,0 +1,263 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Does the engine's player's part: registers the build's scene list and the resources, loads the
+/// first scene and runs frames; reads the typed commands (wait, click, send, mouse, key, show).
+/// </summary>
+public static class Host
+{
+	static TextWriter Out;
+
+	public static string DataPath
+	{
+		get { return Path.Combine(AppContext.BaseDirectory, "Data"); }
+	}
+
+	/// <summary>
+	/// Starts a new run with its saves in savePath, printing to output; the first scene is loaded
+	/// and its first frame has run.
+	/// </summary>
+	public static void Boot(string savePath, TextWriter output)
+	{
+		Out = output;
+		Player.Reset();
+		Player.Log = output;
+		Player.SceneLoaded = name => Out.WriteLine("Loaded scene " + name);
+		Directory.CreateDirectory(savePath);
+		Application.persistentDataPath = savePath;
+		Animation.LoadClips(Path.Combine(DataPath, "Clips.txt"));
+		Scenes.Register();
+		Application.LoadLevel("Logo");
+		Player.RunFrame();
+	}
+
+	public static void Execute(string line)
+	{
+		string[] words = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#"))
+			return;
+		try
+		{
+			switch (words[0])
+			{
+			case "wait":
+				Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+				break;
+			case "click":
+				Click(words);
+				break;
+			case "send":
+				Resolve(words[1]).SendMessage(words[2], words.Length > 3 ? ParseArgument(string.Join(" ", words, 3, words.Length - 3)) : null);
+				Player.RunFrame();
+				break;
+			case "mouse":
+				Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
+				break;
+			case "key":
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+				Player.RunFrame();
+				break;
+			case "show":
+				if (words.Length > 1)
+					Show(Resolve(words[1]), words[1]);
+				else
+				{
+					foreach (GameObject root in Player.Roots())
+						Show(root, Name(root));
+				}
+				break;
+			default:
+				Out.WriteLine("Unknown command: " + line);
+				break;
+			}
+		}
+		catch (Exception e)
+		{
+			Out.WriteLine("Bad command: " + line + " (" + e.Message + ")");
+		}
+	}
+
+	/// <summary>Runs the frames of the given seconds of unscaled time, until the game quits.</summary>
+	public static void Wait(float fSeconds)
+	{
+		int iFrames = (int)Math.Ceiling(fSeconds / Player.FrameTime - 1e-3);
+		for (int i = 0; i < iFrames && !Player.bQuit; i++)
+			Player.RunFrame();
+	}
+
+	/// <summary>
+	/// click PATH [Component field=value ...]: sets the given inspector values on the object's
+	/// components, then sends it OnClick, unless it is hidden or its collider is off.
+	/// </summary>
+	static void Click(string[] words)
+	{
+		GameObject target = Resolve(words[1]);
+		Component component = null;
+		for (int i = 2; i < words.Length; i++)
+		{
+			int iEquals = words[i].IndexOf('=');
+			if (iEquals < 0)
+			{
+				component = target.GetComponent(FindType(words[i]));
+				continue;
+			}
+			if (component == null)
+				throw new ArgumentException("no component named before " + words[i]);
+			SetValue(component, words[i].Substring(0, iEquals), words[i].Substring(iEquals + 1));
+		}
+		BoxCollider[] colliders = target.GetComponents<BoxCollider>();
+		if (!target.activeInHierarchy || (colliders.Length > 0 && !colliders[0].enabled))
+		{
+			Out.WriteLine("Not clickable: " + words[1]);
+			return;
+		}
+		target.SendMessage("OnClick");
+		Player.RunFrame();
+	}
+
+	static Type FindType(string name)
+	{
+		foreach (Assembly assembly in new Assembly[] { typeof(GameInfo).Assembly, typeof(GameObject).Assembly })
+		{
+			foreach (Type type in assembly.GetTypes())
+			{
+				if (type.Name == name && typeof(Component).IsAssignableFrom(type))
+					return type;
+			}
+		}
+		throw new ArgumentException("no component type " + name);
+	}
+
+	static void SetValue(Component component, string member, string text)
+	{
+		FieldInfo field = component.GetType().GetField(member);
+		PropertyInfo property = field == null ? component.GetType().GetProperty(member) : null;
+		if (field == null && property == null)
+			throw new ArgumentException(component.GetType().Name + " has no " + member);
+		Type type = field != null ? field.FieldType : property.PropertyType;
+		object value;
+		if (type.IsEnum)
+			value = Enum.Parse(type, text);
+		else if (type == typeof(GameObject))
+			value = Resolve(text);
+		else if (typeof(Component).IsAssignableFrom(type))
+			value = Resolve(text).GetComponent(type);
+		else
+			value = Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		if (field != null)
+			field.SetValue(component, value);
+		else
+			property.SetValue(component, value);
+	}
+
+	/// <summary>
+	/// A number, true or false, "x,y" for a Vector2, or else the text itself.
+	/// </summary>
+	static object ParseArgument(string text)
+	{
+		int iValue;
+		float fValue;
+		bool bValue;
+		string[] xy = text.Split(',');
+		if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out iValue))
+			return iValue;
+		if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out fValue))
+			return fValue;
+		if (bool.TryParse(text, out bValue))
+			return bValue;
+		if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out fValue))
+			return new Vector2(fValue, float.Parse(xy[1], CultureInfo.InvariantCulture));
+		return text;
+	}
+
+	/// <summary>
+	/// The object at a '/'-separated path from a root object; a step NAME[i] is the i-th object of
+	/// that name. A missing child is made blank, as the engine's FindChild does here.
+	/// </summary>
+	public static GameObject Resolve(string path)
+	{
+		string[] steps = path.Split('/');
+		Transform found = null;
+		for (int i = 0; i < steps.Length; i++)
+		{
+			string name = steps[i];
+			int iIndex = 0;
+			int iBracket = name.LastIndexOf('[');
+			if (iBracket > 0 && name.EndsWith("]"))
+			{
+				iIndex = int.Parse(name.Substring(iBracket + 1, name.Length - iBracket - 2));
+				name = name.Substring(0, iBracket);
+			}
+			Transform next = null;
+			int iSeen = 0;
+			foreach (Transform candidate in Children(found))
+			{
+				if (candidate.name == name && iSeen++ == iIndex)
+				{
+					next = candidate;
+					break;
+				}
+			}
+			if (next == null && found != null && iIndex == 0)
+				next = found.FindChild(name);
+			if (next == null)
+				throw new ArgumentException("no object " + string.Join("/", steps, 0, i + 1));
+			found = next;
+		}
+		return found.gameObject;
+	}
+
+	static Transform[] Children(Transform parent)
+	{
+		if (parent != null)
+		{
+			Transform[] children = new Transform[parent.childCount];
+			for (int i = 0; i < children.Length; i++)
+				children[i] = parent.GetChild(i);
+			return children;
+		}
+		GameObject[] roots = Player.Roots();
+		Transform[] transforms = new Transform[roots.Length];
+		for (int i = 0; i < roots.Length; i++)
+			transforms[i] = roots[i].transform;
+		return transforms;
+	}
+
+	/// <summary>
+	/// Prints the active objects from go down, each with its path, its labels' text and its
+	/// sprites' names.
+	/// </summary>
+	static void Show(GameObject go, string path)
+	{
+		if (!go.activeInHierarchy)
+			return;
+		string line = path;
+		foreach (UILabel label in go.GetComponents<UILabel>())
+			line += " label=\"" + label.text + "\"";
+		foreach (UISprite sprite in go.GetComponents<UISprite>())
+			line += " sprite=" + sprite.spriteName;
+		Out.WriteLine(line);
+		foreach (Transform child in Children(go.transform))
+			Show(child.gameObject, path + "/" + Name(child.gameObject));
+	}
+
+	/// <summary>The object's name, with [i] when siblings share it.</summary>
+	static string Name(GameObject go)
+	{
+		Transform[] siblings = Children(go.transform.parent);
+		int iCount = 0, iIndex = 0;
+		foreach (Transform sibling in siblings)
+		{
+			if (sibling.name != go.name)
+				continue;
+			if (sibling == go.transform)
+				iIndex = iCount;
+			iCount++;
+		}
+		return iCount > 1 ? go.name + "[" + iIndex + "]" : go.name;
+	}
+}

@@ -1,0 +1,107 @@
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The build's scene list and a builder for each scene: what the engine loaded from the scene
+/// files. A builder makes the scene's manager object and what the manager's own code cannot find
+/// by itself; everything else that the scripts look up by name is made blank on demand.
+/// </summary>
+public static partial class Scenes
+{
+	public static void Register()
+	{
+		Player.AddScene("Logo", Logo);
+		Player.AddScene("Loading_Title", LoadingTitle);
+		Player.AddScene("TutorialScene_PlayGame", () => Manager<TutorialSceneManager>());
+		Player.AddScene("Tutorial", () => Manager<TutorialManager>());
+		Player.AddScene("MainMenu", () => Manager<MainMenuManager>());
+		Player.AddScene("SelectMode", () => Manager<ModeSelectionManager>());
+		Player.AddScene("StageBook_Window", () => Manager<StageWindowManager>());
+		Player.AddScene("Stage_Window", () => Manager<StageWindowManager>());
+		Player.AddScene("OTTWolf", () => Manager<MainGameManager>());
+		Player.AddScene("Score", () => Manager<ScoreSceneManager>());
+		Player.AddScene("ActiveGame", () => Manager<ActiveSceneManager>());
+		Player.AddScene("CyvatoLogo", CyvatoLogo);
+
+		// The pause box that GameInfo instantiates; it lives in an inactive holder that survives
+		// every scene, as an asset would.
+		GameObject assets = new GameObject("Resources");
+		assets.SetActive(false);
+		Object.DontDestroyOnLoad(assets);
+		Resources.Register("PauseMessageBox", Child(assets, "PauseMessageBox").AddComponent<PauseMsg>().gameObject);
+	}
+
+	/// <summary>A new child of parent, made inactive if asked.</summary>
+	public static GameObject Child(GameObject parent, string name, bool bActive = true)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.SetActive(bActive);
+		return go;
+	}
+
+	/// <summary>
+	/// The scene's manager object named after the manager's class, with a UI camera whose first
+	/// child holds the scene's panels.
+	/// </summary>
+	static T Manager<T>() where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		T manager = go.AddComponent<T>();
+		Child(Child(go, "Camera").AddComponent<Camera>().gameObject, "Panel");
+		manager.GetType().GetField("uiCamera").SetValue(manager, go.transform.FindChild("Camera").GetComponent<Camera>());
+		return manager;
+	}
+
+	static TextAsset Table(string name)
+	{
+		return new TextAsset(File.ReadAllText(Path.Combine(Host.DataPath, name)));
+	}
+
+	/// <summary>
+	/// The first splash, and the object named "GameInfo" that lives on through every scene: its
+	/// tables, seven skin and portrait atlases and three background tunes.
+	/// </summary>
+	static void Logo()
+	{
+		GameObject go = new GameObject("GameInfo");
+		GameInfo info = go.AddComponent<GameInfo>();
+		go.AddComponent<AudioSource>();
+		info.txtInfinite = Table("Infinite.txt");
+		info.txtStages = Table("Stages.txt");
+		info.txtNPCs = Table("NPCs.txt");
+		info.txtInfNPCs = Table("InfNPCs.txt");
+		info.txtItems = Table("Items.txt");
+		info.txtSkins = Table("Skins.txt");
+		info.txtMarket = Table("Market.txt");
+		info.txtStrings = Table("Strings.txt");
+		info.txtTestUserInfo = Table("TestUserInfo.txt");
+		for (int i = 0; i < 7; i++)
+		{
+			info.uiSkins[i] = Child(go, "Skin" + i, false);
+			info.uiSkins[i].AddComponent<UIAtlas>();
+			info.uiPortraits[i] = Child(go, "Portrait" + i, false);
+			info.uiPortraits[i].AddComponent<UIAtlas>();
+		}
+		for (int i = 0; i < 3; i++)
+		{
+			info.acBGM[i] = new AudioClip();
+			info.acBGM[i].name = "BGM" + i;
+		}
+		Manager<LogoSceneManager>();
+	}
+
+	static void CyvatoLogo()
+	{
+		Manager<CyvatoLogoSceneManager>();
+	}
+
+	static void LoadingTitle()
+	{
+		LoadingSceneManager manager = Manager<LoadingSceneManager>();
+		manager.gameObject.name = "Loading_GM";
+		GameObject panel = manager.uiCamera.transform.GetChild(0).gameObject;
+		Child(panel, "Option_Panel", false).AddComponent<GameOptionManager>();
+		Child(panel, "About_Panel", false);
+	}
+}
