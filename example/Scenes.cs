@@ -12,15 +12,15 @@ public static partial class Scenes
 	{
 		Player.AddScene("Logo", Logo);
 		Player.AddScene("Loading_Title", LoadingTitle);
-		Player.AddScene("TutorialScene_PlayGame", () => Manager<TutorialSceneManager>());
-		Player.AddScene("Tutorial", () => Manager<TutorialManager>());
-		Player.AddScene("MainMenu", () => Manager<MainMenuManager>());
-		Player.AddScene("SelectMode", () => Manager<ModeSelectionManager>());
-		Player.AddScene("StageBook_Window", () => Manager<StageWindowManager>());
-		Player.AddScene("Stage_Window", () => Manager<StageWindowManager>());
-		Player.AddScene("OTTWolf", () => Manager<MainGameManager>());
-		Player.AddScene("Score", () => Manager<ScoreSceneManager>());
-		Player.AddScene("ActiveGame", () => Manager<ActiveSceneManager>());
+		Player.AddScene("TutorialScene_PlayGame", TutorialPlay);
+		Player.AddScene("Tutorial", Tutorial);
+		Player.AddScene("MainMenu", MainMenu);
+		Player.AddScene("SelectMode", SelectMode);
+		Player.AddScene("StageBook_Window", StageBook);
+		Player.AddScene("Stage_Window", StageWindow);
+		Player.AddScene("OTTWolf", Play);
+		Player.AddScene("Score", Score);
+		Player.AddScene("ActiveGame", ActiveGame);
 		Player.AddScene("CyvatoLogo", CyvatoLogo);
 
 		// The pause box that GameInfo instantiates; it lives in an inactive holder that survives
@@ -44,7 +44,7 @@ public static partial class Scenes
 	/// The scene's manager object named after the manager's class, with a UI camera whose first
 	/// child holds the scene's panels.
 	/// </summary>
-	static T Manager<T>() where T : MonoBehaviour
+	public static T Manager<T>() where T : MonoBehaviour
 	{
 		GameObject go = new GameObject(typeof(T).Name);
 		T manager = go.AddComponent<T>();
@@ -94,14 +94,5 @@ public static partial class Scenes
 	static void CyvatoLogo()
 	{
 		Manager<CyvatoLogoSceneManager>();
-	}
-
-	static void LoadingTitle()
-	{
-		LoadingSceneManager manager = Manager<LoadingSceneManager>();
-		manager.gameObject.name = "Loading_GM";
-		GameObject panel = manager.uiCamera.transform.GetChild(0).gameObject;
-		Child(panel, "Option_Panel", false).AddComponent<GameOptionManager>();
-		Child(panel, "About_Panel", false);
 	}
 }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void Play()
+	{
+		Manager<MainGameManager>();
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// <summary>The title: LoadingSceneManager on "Loading_GM", with its Option and About panels.</summary>
+	static void LoadingTitle()
+	{
+		LoadingSceneManager manager = Manager<LoadingSceneManager>();
+		manager.gameObject.name = "Loading_GM";
+		GameObject panel = manager.uiCamera.transform.GetChild(0).gameObject;
+		Child(panel, "Option_Panel", false).AddComponent<GameOptionManager>();
+		Child(panel, "About_Panel", false);
+	}
+
+	static void Tutorial()
+	{
+		Manager<TutorialManager>();
+	}
+}
