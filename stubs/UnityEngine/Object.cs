@@ -66,7 +66,7 @@ namespace UnityEngine
 			GameObject copy = CloneTree(source, null, map);
 			foreach (KeyValuePair<Object, Object> pair in map)
 			{
-				if (pair.Key is Component)
+				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields((Component)pair.Key, (Component)pair.Value, map);
 			}
 			copy.name = source.name + "(Clone)";
@@ -114,7 +114,7 @@ namespace UnityEngine
 				bool bStandIn = type.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (field.IsNotSerialized || typeof(Delegate).IsAssignableFrom(field.FieldType))
+					if ((field.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(field.FieldType))
 						continue;
 					if (!bStandIn && !field.IsPublic)
 						continue;
