@@ -51,8 +51,7 @@ public static class Host
 				Click(words);
 				break;
 			case "send":
-				Resolve(words[1]).SendMessage(words[2], words.Length > 3 ? ParseArgument(string.Join(" ", words, 3, words.Length - 3)) : null);
-				Player.RunFrame();
+				Send(words);
 				break;
 			case "mouse":
 				Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
@@ -152,6 +151,34 @@ public static class Host
 			field.SetValue(component, value);
 		else
 			property.SetValue(component, value);
+	}
+
+	/// <summary>
+	/// send PATH MESSAGE [ARG]: a message that the engine or the UI toolkit would send (an input
+	/// event, the pause, or an event of a clip), never an answer of the billing plugin or a
+	/// script's own call.
+	/// </summary>
+	static void Send(string[] words)
+	{
+		if (Array.IndexOf(EngineMessages, words[2]) < 0 && !IsClipEvent(words[2]))
+		{
+			Out.WriteLine("Not a message of the engine or the UI toolkit: " + words[2]);
+			return;
+		}
+		Resolve(words[1]).SendMessage(words[2], words.Length > 3 ? ParseArgument(string.Join(" ", words, 3, words.Length - 3)) : null);
+		Player.RunFrame();
+	}
+
+	static readonly string[] EngineMessages = { "OnPress", "OnDrag", "OnClick", "OnApplicationPause" };
+
+	static bool IsClipEvent(string name)
+	{
+		foreach (AnimationClip clip in Animation.Clips.Values)
+		{
+			if (clip.events.Exists(e => e.functionName == name))
+				return true;
+		}
+		return false;
 	}
 
 	/// <summary>
