@@ -57,8 +57,8 @@ public class GameOptionManager : MonoBehaviour
 	void OnEnable()
 	{
 		SaveOriginalConfigurations();
-		// On the first enable this can run before Start has found the sprites.
-		Refresh ();
+		// On the first enable Start has not found the sprites yet; its own Refresh shows them.
+		if(obBgm != null) Refresh ();
 	}
 
 	void SaveOriginalConfigurations()
