@@ -12,8 +12,12 @@ public static partial class Scenes
 		Child(panel, "About_Panel", false);
 	}
 
+	/// <summary>The help pages: the first page shows only the title, without Back.</summary>
 	static void Tutorial()
 	{
-		Manager<TutorialManager>();
+		GameObject panel = Manager<TutorialManager>().uiCamera.transform.GetChild(0).gameObject;
+		Child(panel, "Tutorial_IMG", false);
+		Child(panel, "Tutorial_Label_IMG", false);
+		Child(panel, "Btn_Back", false);
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the carrier billing plugin's Android activity, which the game calls through
 // UnityPlayer.currentActivity. No payment is ever made: CMPayment and CUPayment answer unpaid,
-// "code|3", one frame later by SendMessage to the handler object and method that the call names.
+// "code|3", one frame later by SendMessage to the handler object and method that the call names,
+// and print what they answer.
 // Only a test's own code may set bAnswerPaid to make it answer paid. The activation flags live
 // as long as the run; QuitApplication answers by sending ExitProgram to "GameInfo", and
 // ViewMoreGames prints what would open.
@@ -66,6 +67,7 @@ public class CarrierActivity : AndroidJavaObject
 	void Answer(string code, string handlerName, string methodName)
 	{
 		string result = code + "|" + (bAnswerPaid ? "1" : "3");
+		Player.Log.WriteLine("Payment " + code + ": the carrier answers " + (bAnswerPaid ? "paid" : "unpaid"));
 		Player.Later(() => GameObject.Find(handlerName).SendMessage(methodName, result));
 	}
 }
