@@ -2,18 +2,70 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+	/// <summary>
+	/// Mode selection: UIPanel's StageMode and InfiniteMode buttons (ModeStarter), and the hidden
+	/// MessagePanel whose box answers to the manager.
+	/// </summary>
 	static void SelectMode()
 	{
-		Manager<ModeSelectionManager>();
+		ModeSelectionManager manager = Manager<ModeSelectionManager>();
+		GameObject panel = manager.uiCamera.transform.GetChild(0).gameObject;
+		MessageBox(Child(panel, "MessagePanel", false), manager, MsgBoxOwner.ModeSelectionManager);
+		GameObject ui = Child(panel, "UIPanel");
+		foreach (EGameMode mode in new EGameMode[] { EGameMode.GM_Stage, EGameMode.GM_Infinite })
+		{
+			ModeStarter button = Child(ui, mode == EGameMode.GM_Stage ? "StageMode" : "InfiniteMode").AddComponent<ModeStarter>();
+			button.ModeMgr = manager;
+			button.Mode = mode;
+		}
 	}
 
+	/// <summary>The three books; the book's Play button is UIPanel/StageInfo itself.</summary>
 	static void StageBook()
 	{
-		Manager<StageWindowManager>();
+		StageWindowManager manager = StageManager(StageType.Book);
+		StageButton(manager, "StageInfo", StageAction.Play);
 	}
 
+	/// <summary>One stage of a half; its Play button is UIPanel/StageInfo/BTN_Play.</summary>
 	static void StageWindow()
 	{
-		Manager<StageWindowManager>();
+		StageWindowManager manager = StageManager(StageType.Stage);
+		StageButton(manager, "StageInfo/BTN_Play", StageAction.Play);
+	}
+
+	/// <summary>
+	/// The stage window's manager of the given type, with the hidden message box that answers to it
+	/// and UIPanel's BTN_Back and BTN_Next.
+	/// </summary>
+	static StageWindowManager StageManager(StageType type)
+	{
+		StageWindowManager manager = Manager<StageWindowManager>();
+		manager.stageType = type;
+		GameObject panel = manager.uiCamera.transform.GetChild(0).gameObject;
+		MessageBox(Child(panel, "MessagePanel"), manager, MsgBoxOwner.StageWindowManager).SetActive(false);
+		Child(panel, "UIPanel");
+		StageButton(manager, "BTN_Back", StageAction.GoToPrev);
+		StageButton(manager, "BTN_Next", StageAction.GoToNext);
+		return manager;
+	}
+
+	static void StageButton(StageWindowManager manager, string path, StageAction action)
+	{
+		Transform ui = manager.uiCamera.transform.GetChild(0).FindChild("UIPanel");
+		foreach (string name in path.Split('/'))
+			ui = ui.FindChild(name);
+		StageBtnHandler button = ui.gameObject.AddComponent<StageBtnHandler>();
+		button.StageMgr = manager;
+		button.Action = action;
+	}
+
+	/// <summary>The MessageBox under panel, answering to owner.</summary>
+	static GameObject MessageBox(GameObject panel, MonoBehaviour owner, MsgBoxOwner ownerClass)
+	{
+		MsgBox box = Child(panel, "MessageBox").AddComponent<MsgBox>();
+		box.Owner = owner.gameObject;
+		box.OwnerClass = ownerClass;
+		return box.gameObject;
 	}
 }
