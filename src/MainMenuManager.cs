@@ -557,6 +557,7 @@ public class MainMenuManager : MonoBehaviour {
 			{
 				buyContext.Type = PurchaseType.None;
 			}
+			iSlotItem = -1;
 		}
 	}
 
