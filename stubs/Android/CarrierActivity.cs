@@ -2,8 +2,8 @@
 // UnityPlayer.currentActivity. No payment is ever made: CMPayment and CUPayment answer unpaid,
 // "code|3", one frame later by SendMessage to the handler object and method that the call names.
 // Only a test's own code may set bAnswerPaid to make it answer paid. The activation flags live
-// as long as the run; QuitApplication answers by sending ExitProgram to "GameInfo", and
-// ViewMoreGames prints what would open.
+// as long as the run; QuitApplication answers by sending ExitProgram to "GameInfo"; each payment
+// asked and ViewMoreGames print what the player would see.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -66,6 +66,7 @@ public class CarrierActivity : AndroidJavaObject
 	void Answer(string code, string handlerName, string methodName)
 	{
 		string result = code + "|" + (bAnswerPaid ? "1" : "3");
+		Player.Log.WriteLine("Payment " + code + " asked: answered " + (bAnswerPaid ? "paid" : "unpaid"));
 		Player.Later(() => GameObject.Find(handlerName).SendMessage(methodName, result));
 	}
 }
