@@ -2,8 +2,15 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+	/// <summary>
+	/// The activation screen: its message panel starts hidden and its box answers to the manager.
+	/// </summary>
 	static void ActiveGame()
 	{
-		Manager<ActiveSceneManager>();
+		ActiveSceneManager manager = Manager<ActiveSceneManager>();
+		GameObject panel = manager.uiCamera.transform.GetChild(0).gameObject;
+		MsgBox box = Child(Child(panel, "MessagePanel", false), "MsgBox").AddComponent<MsgBox>();
+		box.Owner = manager.gameObject;
+		box.OwnerClass = MsgBoxOwner.ActiveSceneManager;
 	}
 }
