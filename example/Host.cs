@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Does the engine's player's part: registers the build's scene list and the resources, loads the
-/// first scene and runs frames; reads the typed commands (wait, click, send, mouse, key, show).
+/// first scene and runs frames; reads the typed commands (wait, click, send, load, mouse, key, show).
 /// </summary>
 public static class Host
 {
@@ -52,6 +52,10 @@ public static class Host
 				break;
 			case "send":
 				Send(words);
+				break;
+			case "load":
+				Application.LoadLevel(words[1]);
+				Player.RunFrame();
 				break;
 			case "mouse":
 				Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);

@@ -1,10 +1,9 @@
 // Stand-in for the carrier billing plugin's Android activity, which the game calls through
 // UnityPlayer.currentActivity. No payment is ever made: CMPayment and CUPayment answer unpaid,
 // "code|3", one frame later by SendMessage to the handler object and method that the call names,
-// and print what they answer.
-// Only a test's own code may set bAnswerPaid to make it answer paid. The activation flags live
-// as long as the run; QuitApplication answers by sending ExitProgram to "GameInfo", and
-// ViewMoreGames prints what would open.
+// and print what they answer. Only a test's own code may set bAnswerPaid to make it answer paid.
+// The activation flags live as long as the run; QuitApplication answers by sending ExitProgram to
+// "GameInfo", and ViewMoreGames prints what would open.
 using System.Collections.Generic;
 using UnityEngine;
 
