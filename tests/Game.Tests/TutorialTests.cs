@@ -212,10 +212,12 @@ public class TutorialTests
 		{
 			ToFreeRound(run);
 			Hunt(run, "NPC_Piggy", 3);
-			run.Do("wait 1", "click " + sMessage + "/MessageButton");
 			GameRun.User.CanEnterInfinite = true;
-			// As the first book's Play button does on StageBook_Window.
-			Application.LoadLevel("TutorialScene_PlayGame");
+			run.Do("wait 1", "click " + sMessage + "/MessageButton");
+			Assert.Equal("SelectMode", GameRun.Scene);
+			run.Do("click ModeSelectionManager/Camera/Panel/UIPanel/StageMode", "wait 0.1",
+				"click StageWindowManager/Camera/Panel/UIPanel/BTN_Back", "wait 0.3",
+				"click StageWindowManager/Camera/Panel/UIPanel/StageInfo", "wait 0.3");
 			ToZombie(run);
 			ToFreeRound(run);
 			Hunt(run, "NPC_Piggy", 3);
