@@ -743,7 +743,7 @@ public class MainGameManager : MonoBehaviour {
             
             // invincible스킬 카운트
             if(GameInfo.Singleton.User.SkinSkill == ESkinSkill.Invincible 
-                && fInvincibleTime == 0.0f)
+                && fInvincibleTime <= 0.0f)
             {
                 ++iKillCount;
                 if(iKillCount >= (int)GameInfo.Singleton.User.SkinSkillParam)
@@ -938,22 +938,22 @@ public class MainGameManager : MonoBehaviour {
             iRightDoor = iDoor + 1;
         }
         
-        if(Doors[iLeftDoor].DoorInst != null)
+        if(Doors[iLeftDoor].NpcInst != null)
         {
             // Already-dead NPCs are skipped so their damage effect and death do not fire twice.
-            if(!Doors[iLeftDoor].DoorInst.GetComponent<NPCManager>().bIsDead)
+            if(!Doors[iLeftDoor].NpcInst.GetComponent<NPCManager>().bIsDead)
             {
                 NpcDamageEffect(iLeftDoor);
-                Doors[iLeftDoor].DoorInst.GetComponent<NPCManager>().ForceToKill();
+                Doors[iLeftDoor].NpcInst.GetComponent<NPCManager>().ForceToKill();
             }
         }
         
-        if(Doors[iRightDoor].DoorInst != null)
+        if(Doors[iRightDoor].NpcInst != null)
         {
-            if(!Doors[iRightDoor].DoorInst.GetComponent<NPCManager>().bIsDead)
+            if(!Doors[iRightDoor].NpcInst.GetComponent<NPCManager>().bIsDead)
             {
                 NpcDamageEffect(iRightDoor);
-                Doors[iRightDoor].DoorInst.GetComponent<NPCManager>().ForceToKill();
+                Doors[iRightDoor].NpcInst.GetComponent<NPCManager>().ForceToKill();
             }
         }
     }

@@ -45,11 +45,11 @@ public class cs_EF_Star_0 : MonoBehaviour {
 		Star_10.GetComponent<UISprite>().alpha = OP;
 		Star_11.GetComponent<UISprite>().alpha = OP;
 		Star_12.GetComponent<UISprite>().alpha = OP;
-		Star_12.GetComponent<UISprite>().alpha = OP;
-		Star_12.GetComponent<UISprite>().alpha = OP;
-		Star_12.GetComponent<UISprite>().alpha = OP;
-		Star_12.GetComponent<UISprite>().alpha = OP;
-		Star_12.GetComponent<UISprite>().alpha = OP;
+		Star_13.GetComponent<UISprite>().alpha = OP;
+		Star_14.GetComponent<UISprite>().alpha = OP;
+		Star_15.GetComponent<UISprite>().alpha = OP;
+		Star_16.GetComponent<UISprite>().alpha = OP;
+		Star_17.GetComponent<UISprite>().alpha = OP;
 		Star_18.GetComponent<UISprite>().alpha = OP;
 		Star_19.GetComponent<UISprite>().alpha = OP;
 		Star_20.GetComponent<UISprite>().alpha = OP;
