@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The play scene. The selection scenes are built elsewhere: each test leaves GameInfo's mode,
-/// difficulty and stage as the stage window does (and arranges the profile where it needs to),
-/// loads "OTTWolf", then plays through typed commands only.
+/// The play scene, entered by the stage window's Play from the title's Start: each test arranges
+/// the stage that the window shows (and the profile where it needs to), then plays through typed
+/// commands only.
 /// </summary>
 public class PlayTests
 {
@@ -19,13 +19,16 @@ public class PlayTests
 	static GameRun Start(int iStage, EGameDifficultyMode eDifficulty = EGameDifficultyMode.GDM_Normal, Action<UserInfo> profile = null)
 	{
 		GameRun run = new GameRun().Do("wait 4");
-		GameInfo.Singleton.eGameMode = EGameMode.GM_Stage;
+		GameRun.User.HadRunTutorial = true;
+		GameRun.User.Stages[iStage].bEnabled = true;
 		GameInfo.Singleton.eGameDifficulty = eDifficulty;
 		GameInfo.Singleton.CurrentStage = iStage;
 		if (profile != null)
 			profile(GameRun.User);
-		Application.LoadLevel("OTTWolf");
-		return run.Do("wait 2.1");
+		run.Do("click Loading_GM/Camera/Panel/BTN_Start LoadingMenuHandler navigate=StartGame", "wait 0.1",
+			"click StageWindowManager/Camera/Panel/UIPanel/StageInfo/BTN_Play", "wait 0.3");
+		Assert.Equal("OTTWolf", GameRun.Scene);
+		return run.Do("wait 2");
 	}
 
 	/// <summary>Puts on a new skin with every slot open, holding the given items (index, durability).</summary>
