@@ -40,6 +40,15 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>The MessageBox under panel, answering to owner.</summary>
+	static GameObject MessageBox(GameObject panel, MonoBehaviour owner, MsgBoxOwner ownerClass)
+	{
+		MsgBox box = Child(panel, "MessageBox").AddComponent<MsgBox>();
+		box.Owner = owner.gameObject;
+		box.OwnerClass = ownerClass;
+		return box.gameObject;
+	}
+
 	/// <summary>
 	/// The scene's manager object named after the manager's class, with a UI camera whose first
 	/// child holds the scene's panels.

@@ -9,8 +9,6 @@ public static partial class Scenes
 	{
 		ActiveSceneManager manager = Manager<ActiveSceneManager>();
 		GameObject panel = manager.uiCamera.transform.GetChild(0).gameObject;
-		MsgBox box = Child(Child(panel, "MessagePanel", false), "MsgBox").AddComponent<MsgBox>();
-		box.Owner = manager.gameObject;
-		box.OwnerClass = MsgBoxOwner.ActiveSceneManager;
+		MessageBox(Child(panel, "MessagePanel", false), manager, MsgBoxOwner.ActiveSceneManager);
 	}
 }

@@ -37,8 +37,6 @@ public static partial class Scenes
 		}
 		Child(panel, "2_1_SkinShop", false).AddComponent<SkinShopManager>().MenuMgr = manager;
 		Child(panel, "2_2_ItemShop_Panel", false).AddComponent<ItemShopManager>().MenuMgr = manager;
-		MsgBox box = Child(Child(panel, "10_MessageBox", false), "MessageBox").AddComponent<MsgBox>();
-		box.Owner = manager.gameObject;
-		box.OwnerClass = MsgBoxOwner.MainMenuManager;
+		MessageBox(Child(panel, "10_MessageBox", false), manager, MsgBoxOwner.MainMenuManager);
 	}
 }

@@ -59,13 +59,4 @@ public static partial class Scenes
 		button.StageMgr = manager;
 		button.Action = action;
 	}
-
-	/// <summary>The MessageBox under panel, answering to owner.</summary>
-	static GameObject MessageBox(GameObject panel, MonoBehaviour owner, MsgBoxOwner ownerClass)
-	{
-		MsgBox box = Child(panel, "MessageBox").AddComponent<MsgBox>();
-		box.Owner = owner.gameObject;
-		box.OwnerClass = ownerClass;
-		return box.gameObject;
-	}
 }

@@ -143,12 +143,12 @@ public class NavigationTests
 			run.Do("wait 0.1");
 			Assert.False(GameRun.At(Active + "MessagePanel").activeSelf);
 			run.Do("click " + Active + "UI_Panel/BTN_ActiveGame");
-			Assert.Equal("You can spend at most 50 yuan a day.", GameRun.At(Active + "MessagePanel/MsgBox/Message_Label").GetComponent<UILabel>().text);
-			run.Do("click " + Active + "MessagePanel/MsgBox/BTN_OK MsgBoxButton btnId=OK");
+			Assert.Equal("You can spend at most 50 yuan a day.", GameRun.At(Active + "MessagePanel/MessageBox/Message_Label").GetComponent<UILabel>().text);
+			run.Do("click " + Active + "MessagePanel/MessageBox/BTN_OK MsgBoxButton btnId=OK");
 			Assert.False(GameRun.At(Active + "MessagePanel").activeSelf);
 			GameRun.User.iMonthSpent = 296;
 			run.Do("click " + Active + "UI_Panel/BTN_ActiveGame");
-			Assert.Equal("You can spend at most 300 yuan a month.", GameRun.At(Active + "MessagePanel/MsgBox/Message_Label").GetComponent<UILabel>().text);
+			Assert.Equal("You can spend at most 300 yuan a month.", GameRun.At(Active + "MessagePanel/MessageBox/Message_Label").GetComponent<UILabel>().text);
 			Assert.Equal(0, Count(run, "Payment"));
 
 			GameRun.User.iDaySpent = GameRun.User.iMonthSpent = 0;
