@@ -16,7 +16,6 @@ namespace UnityEngine
 		public string stringParameter;
 		public float floatParameter;
 		public int intParameter;
-		public Object objectReferenceParameter;
 		public float time;
 	}
 
@@ -103,11 +102,6 @@ namespace UnityEngine
 				}
 				return state;
 			}
-		}
-
-		public bool isPlaying
-		{
-			get { return playing != null; }
 		}
 
 		public bool Play(string animation)

@@ -394,9 +394,7 @@ namespace UnityEngine
 					return evt.intParameter;
 				if (type == typeof(float))
 					return evt.floatParameter;
-				if (type == typeof(string))
-					return evt.stringParameter;
-				return evt.objectReferenceParameter;
+				return evt.stringParameter;
 			}
 			if (value == null || type.IsInstanceOfType(value))
 				return value;
