@@ -13,8 +13,6 @@ public static partial class Scenes
 		NavigateBtnHandler retry = Child(Child(panel, "UI_Panel"), "BTN_Retry").AddComponent<NavigateBtnHandler>();
 		retry.ScoreMgr = manager;
 		retry.NavigateTo = NavBtn.ToRetry;
-		MsgBox box = Child(Child(panel, "Message_Panel", false), "MessageBox").AddComponent<MsgBox>();
-		box.Owner = manager.gameObject;
-		box.OwnerClass = MsgBoxOwner.ScoreSceneManager;
+		MessageBox(Child(panel, "Message_Panel", false), manager, MsgBoxOwner.ScoreSceneManager);
 	}
 }
