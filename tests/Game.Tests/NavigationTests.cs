@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class NavigationTests
 {
@@ -14,11 +15,6 @@ public class NavigationTests
 		GameRun.User.HadRunTutorial = true;
 		GameRun.User.iMaxStage = 2;
 		return run;
-	}
-
-	static int Count(GameRun run, string text)
-	{
-		return run.Output.ToString().Split(text).Length - 1;
 	}
 
 	[Fact]

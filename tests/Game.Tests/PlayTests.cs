@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>
 /// The play scene, entered by the stage window's Play from the title's Start: each test arranges
@@ -18,15 +19,15 @@ public class PlayTests
 
 	static GameRun Start(int iStage, EGameDifficultyMode eDifficulty = EGameDifficultyMode.GDM_Normal, Action<UserInfo> profile = null)
 	{
-		GameRun run = new GameRun().Do("wait 4");
-		GameRun.User.HadRunTutorial = true;
-		GameRun.User.Stages[iStage].bEnabled = true;
-		GameInfo.Singleton.eGameDifficulty = eDifficulty;
-		GameInfo.Singleton.CurrentStage = iStage;
-		if (profile != null)
-			profile(GameRun.User);
-		run.Do("click Loading_GM/Camera/Panel/BTN_Start LoadingMenuHandler navigate=StartGame", "wait 0.1",
-			"click StageWindowManager/Camera/Panel/UIPanel/StageInfo/BTN_Play", "wait 0.3");
+		GameRun run = FromTitle(user =>
+		{
+			user.Stages[iStage].bEnabled = true;
+			GameInfo.Singleton.eGameDifficulty = eDifficulty;
+			GameInfo.Singleton.CurrentStage = iStage;
+			if (profile != null)
+				profile(user);
+		});
+		run.Do("click StageWindowManager/Camera/Panel/UIPanel/StageInfo/BTN_Play", "wait 0.3");
 		Assert.Equal("OTTWolf", GameRun.Scene);
 		return run.Do("wait 2");
 	}
@@ -58,42 +59,6 @@ public class PlayTests
 				return parent.GetChild(i).gameObject;
 		}
 		return null;
-	}
-
-	/// <summary>The paths of the live creatures behind the doors.</summary>
-	static List<string> Creatures()
-	{
-		List<string> paths = new List<string>();
-		Transform grid = GameRun.At(Grid).transform;
-		for (int i = 0; i < grid.childCount; i++)
-		{
-			Transform door = grid.GetChild(i);
-			for (int j = 0; j < door.childCount; j++)
-			{
-				NPCManager[] npc = door.GetChild(j).gameObject.GetComponents<NPCManager>();
-				if (npc.Length > 0 && !npc[0].bIsDead)
-					paths.Add(Grid + "/" + door.name + "[" + i + "]/" + npc[0].name);
-			}
-		}
-		return paths;
-	}
-
-	/// <summary>
-	/// Every 0.1 s taps one of the creatures whose path tap accepts (any but the undead when none
-	/// is given), each in turn, until done or the time is up.
-	/// </summary>
-	static void Play(GameRun run, float fSeconds, Func<bool> done, Predicate<string> tap = null)
-	{
-		for (int i = 0; i < fSeconds * 10 && GameRun.Scene == "OTTWolf" && !done(); i++)
-		{
-			List<string> paths = Creatures().FindAll(tap ?? (p => !p.EndsWith("NPC_Undead(Clone)")));
-			run.Do(paths.Count > 0 ? "click " + paths[i % paths.Count] : "", "wait 0.1");
-		}
-	}
-
-	static string Label(string path)
-	{
-		return GameRun.At(path).GetComponent<UILabel>().text;
 	}
 
 	static int Health()

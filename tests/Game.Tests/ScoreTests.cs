@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>
 /// Endless mode played to its end and the results screen: each test arranges the profile at the
@@ -18,19 +19,10 @@ public class ScoreTests
 	const string Box = Panel + "Message_Panel/MessageBox/";
 	const string Retry = Panel + "UI_Panel/BTN_Retry";
 
-	/// <summary>From the title's Start with a profile whose tutorial has run.</summary>
-	static GameRun Enter(Action<UserInfo> profile)
-	{
-		GameRun run = new GameRun().Do("wait 4");
-		GameRun.User.HadRunTutorial = true;
-		profile(GameRun.User);
-		return run.Do("click Loading_GM/Camera/Panel/BTN_Start LoadingMenuHandler navigate=StartGame", "wait 0.1");
-	}
-
 	/// <summary>Endless mode from mode selection, in an activated game.</summary>
 	static GameRun Endless(Action<UserInfo> profile)
 	{
-		GameRun run = Enter(user => { user.CanEnterInfinite = true; profile(user); }).Do("click " + Mode + "UIPanel/InfiniteMode");
+		GameRun run = FromTitle(user => { user.CanEnterInfinite = true; profile(user); }).Do("click " + Mode + "UIPanel/InfiniteMode");
 		Assert.Equal("OTTWolf", GameRun.Scene);
 		return run.Do("wait 2");
 	}
@@ -41,7 +33,7 @@ public class ScoreTests
 	/// </summary>
 	static GameRun Stage(int iStage, Action<UserInfo> profile)
 	{
-		GameRun run = Enter(user =>
+		GameRun run = FromTitle(user =>
 		{
 			user.Stages[iStage].bEnabled = true;
 			GameInfo.Singleton.CurrentStage = iStage;
@@ -54,63 +46,12 @@ public class ScoreTests
 		return run.Do("wait 2");
 	}
 
-	/// <summary>The paths of the live creatures behind the doors.</summary>
-	static List<string> Creatures()
-	{
-		List<string> paths = new List<string>();
-		Transform grid = GameRun.At(Grid).transform;
-		for (int i = 0; i < grid.childCount; i++)
-		{
-			Transform door = grid.GetChild(i);
-			for (int j = 0; j < door.childCount; j++)
-			{
-				NPCManager[] npc = door.GetChild(j).gameObject.GetComponents<NPCManager>();
-				if (npc.Length > 0 && !npc[0].bIsDead)
-					paths.Add(Grid + "/" + door.name + "[" + i + "]/" + npc[0].name);
-			}
-		}
-		return paths;
-	}
-
-	/// <summary>
-	/// Every 0.1 s taps one of the creatures whose path tap accepts (any but the undead when none
-	/// is given), until done, the results or the time is up.
-	/// </summary>
-	static void Play(GameRun run, float fSeconds, Func<bool> done, Predicate<string> tap = null)
-	{
-		for (int i = 0; i < fSeconds * 10 && GameRun.Scene == "OTTWolf" && !done(); i++)
-		{
-			List<string> paths = Creatures().FindAll(tap ?? (p => !p.EndsWith("NPC_Undead(Clone)")));
-			run.Do(paths.Count > 0 ? "click " + paths[i % paths.Count] : "", "wait 0.1");
-		}
-	}
-
 	/// <summary>Plays to the results, tapping as tap accepts.</summary>
 	static GameRun Results(GameRun run, Predicate<string> tap = null)
 	{
 		Play(run, 110, () => false, tap);
 		Assert.Equal("Score", GameRun.Scene);
 		return run.Do("wait 0.1");
-	}
-
-	static string Label(string path)
-	{
-		return GameRun.At(path).GetComponent<UILabel>().text;
-	}
-
-	static string Sprite(string path)
-	{
-		return GameRun.At(path).GetComponent<UISprite>().spriteName;
-	}
-
-	static bool Shown(string path)
-	{
-		return GameRun.At(path).activeInHierarchy;
-	}
-
-	static int Count(GameRun run, string text)
-	{
-		return run.Output.ToString().Split(text).Length - 1;
 	}
 
 	[Fact]

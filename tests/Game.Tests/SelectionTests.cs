@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>Mode selection, the stage books and the stage window, reached from the title.</summary>
 public class SelectionTests
@@ -9,39 +10,15 @@ public class SelectionTests
 	const string Win = "StageWindowManager/Camera/Panel/";
 	const string Info = Win + "UIPanel/StageInfo/";
 
-	/// <summary>Boots to the title, arranges a profile whose tutorial has run and presses Start.</summary>
-	static GameRun Start(Action<UserInfo> profile)
-	{
-		GameRun run = new GameRun().Do("wait 4");
-		GameRun.User.HadRunTutorial = true;
-		profile(GameRun.User);
-		return run.Do("click Loading_GM/Camera/Panel/BTN_Start LoadingMenuHandler navigate=StartGame", "wait 0.1");
-	}
-
 	/// <summary>From the title through mode selection's stage button to the books.</summary>
 	static GameRun Books(Action<UserInfo> profile)
 	{
-		return Start(user => { user.CanEnterInfinite = true; profile(user); }).Do("click " + Mode + "UIPanel/StageMode", "wait 0.1");
+		return FromTitle(user => { user.CanEnterInfinite = true; profile(user); }).Do("click " + Mode + "UIPanel/StageMode", "wait 0.1");
 	}
 
 	static GameRun Click(GameRun run, string path)
 	{
 		return run.Do("click " + Win + path, "wait 0.3");
-	}
-
-	static string Sprite(string path)
-	{
-		return GameRun.At(path).GetComponent<UISprite>().spriteName;
-	}
-
-	static string Label(string path)
-	{
-		return GameRun.At(path).GetComponent<UILabel>().text;
-	}
-
-	static bool Shown(string path)
-	{
-		return GameRun.At(path).activeInHierarchy;
 	}
 
 	[Fact]
@@ -58,7 +35,7 @@ public class SelectionTests
 	[Fact]
 	public void EndlessModeTakesARibSavesAndLoadsThePlayScene()
 	{
-		using (GameRun run = Start(user => { user.CanEnterInfinite = true; user.iRib = 2; }))
+		using (GameRun run = FromTitle(user => { user.CanEnterInfinite = true; user.iRib = 2; }))
 		{
 			Assert.Equal("SelectMode", GameRun.Scene);
 			run.Do("click " + Mode + "UIPanel/InfiniteMode");
@@ -73,7 +50,7 @@ public class SelectionTests
 	[Fact]
 	public void EndlessModeWithoutRibAsksAndOkGivesFiveRibs()
 	{
-		using (GameRun run = Start(user => { user.CanEnterInfinite = true; user.iRib = 0; }))
+		using (GameRun run = FromTitle(user => { user.CanEnterInfinite = true; user.iRib = 0; }))
 		{
 			run.Do("click " + Mode + "UIPanel/InfiniteMode");
 			Assert.Equal("SelectMode", GameRun.Scene);
@@ -217,7 +194,7 @@ public class SelectionTests
 	[Fact]
 	public void StageWindowShowsTheStage()
 	{
-		using (GameRun run = Start(user => { user.Stages[1].bEnabled = true; user.Stages[1].bCleared = true; user.Stages[1].iStarCount = 2; }))
+		using (GameRun run = FromTitle(user => { user.Stages[1].bEnabled = true; user.Stages[1].bCleared = true; user.Stages[1].iStarCount = 2; }))
 		{
 			Assert.Equal("Stage_Window", GameRun.Scene);
 			Click(run, "UIPanel/BTN_Next");
@@ -241,7 +218,7 @@ public class SelectionTests
 	[Fact]
 	public void PrevAndNextStopAtTheEndsOfTheHalf()
 	{
-		using (GameRun run = Start(user => { }))
+		using (GameRun run = FromTitle(user => { }))
 		{
 			Assert.False(Shown(Win + "UIPanel/BTN_Back"));
 			for (int i = 0; i < 12; i++)
@@ -253,7 +230,7 @@ public class SelectionTests
 			Assert.True(Shown(Win + "UIPanel/BTN_Next"));
 			run.AssertNoException();
 		}
-		using (GameRun run = Start(user => { GameInfo.Singleton.eGameDifficulty = EGameDifficultyMode.GDM_Hard; GameInfo.Singleton.CurrentStage = 23; }))
+		using (GameRun run = FromTitle(user => { GameInfo.Singleton.eGameDifficulty = EGameDifficultyMode.GDM_Hard; GameInfo.Singleton.CurrentStage = 23; }))
 		{
 			Assert.Equal("12", Label(Info + "StageLabel"));
 			Assert.False(Shown(Win + "UIPanel/BTN_Next"));
@@ -271,7 +248,7 @@ public class SelectionTests
 	[Fact]
 	public void EnabledStagePlaysAndLockedStageCannot()
 	{
-		using (GameRun run = Start(user => user.Stages[2].bEnabled = true))
+		using (GameRun run = FromTitle(user => user.Stages[2].bEnabled = true))
 		{
 			Click(run, "UIPanel/BTN_Next");
 			Assert.Equal("BTN_BuyStage", Sprite(Info + "BTN_Play/BTN_Icon"));

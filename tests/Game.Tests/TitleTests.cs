@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class TitleTests
 {
@@ -12,11 +13,6 @@ public class TitleTests
 	static GameRun Title()
 	{
 		return new GameRun().Do("wait 4");
-	}
-
-	static string Sprite(string path)
-	{
-		return GameRun.At(path).GetComponent<UISprite>().spriteName;
 	}
 
 	static string Toggle(string name)
