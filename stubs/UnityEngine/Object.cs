@@ -114,7 +114,7 @@ namespace UnityEngine
 				bool bStandIn = type.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((field.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(field.FieldType))
+					if (field.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(field.FieldType))
 						continue;
 					if (!bStandIn && !field.IsPublic)
 						continue;
