@@ -109,16 +109,18 @@ public class BootTests
 		using (GameRun run = new GameRun())
 		{
 			run.Do("wait 4");
-			GameRun.User.HadRunTutorial = true;
-			GameRun.User.iMaxStage = 2;
 			string before = UserInfo.ToJSON(GameRun.User);
-
-			run.Do("click Loading_GM/Camera/Panel/BTN_Start LoadingMenuHandler navigate=StartGame", "wait 0.5",
-				"send GameInfo OnSMSPayReturn 001|1", "wait 0.5");
-			Assert.Equal(before, UserInfo.ToJSON(GameRun.User));
-			Assert.False(File.Exists(Path.Combine(run.SavePath, "usrdat.txt")));
-			Assert.Equal("Loading_Title", GameRun.Scene);
+			SMSReturn answer = new SMSReturn();
+			GameInfo.Singleton.SMSHandler = ret => answer = ret;
+			GameInfo.Singleton.SMS.TryPayment(GameInfo.Singleton.GetSaleItemInfo(GameInfo.SaleItemActivateGame), true);
+			// The start can't forge the carrier's answer.
+			run.Do("send GameInfo OnSMSPayReturn 001|1", "wait 0.1");
 			Assert.Contains("Not a message of the engine", run.Output.ToString());
+			Assert.Equal("001", answer.PayName);
+			Assert.NotEqual(SMSResult.Succeeded, answer.Result);
+			Assert.Null(GameInfo.Singleton.SMSHandler);
+			Assert.False(GameInfo.Singleton.SMS.GetActivateFlag("001"));
+			Assert.Equal(before, UserInfo.ToJSON(GameRun.User));
 			run.AssertNoException();
 		}
 	}

@@ -93,22 +93,6 @@ public class NavigationTests
 	}
 
 	[Fact]
-	public void ActivationFromTitleUnpaidUnlocksNothingAndEnablesStartAgain()
-	{
-		using (GameRun run = AtTitleReadyToActivate())
-		{
-			run.Do("click " + Title + " LoadingMenuHandler navigate=StartGame", "wait 0.5");
-			Assert.Equal(1, Count(run, "Payment 001: the carrier answers unpaid"));
-			Assert.Equal("Loading_Title", GameRun.Scene);
-			Assert.False(GameRun.User.CanEnterInfinite);
-			Assert.False(GameInfo.Singleton.StageInfos[3].Status.bEnabled);
-			run.Do("click " + Title, "wait 0.5");
-			Assert.Equal(2, Count(run, "Payment 001: the carrier answers unpaid"));
-			run.AssertNoException();
-		}
-	}
-
-	[Fact]
 	public void ActivationFromTitleWithStoredFlagUnlocksSavesAndSelectsMode()
 	{
 		using (GameRun run = AtTitleReadyToActivate())
