@@ -54,8 +54,7 @@ public static class Host
 				Send(words);
 				break;
 			case "load":
-				Application.LoadLevel(words[1]);
-				Player.RunFrame();
+				Load(words[1]);
 				break;
 			case "mouse":
 				Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
@@ -93,12 +92,33 @@ public static class Host
 	}
 
 	/// <summary>
+	/// load SCENE: a scene that the player loads by itself, as it loads its first one; only the
+	/// activation scene, which no script loads.
+	/// </summary>
+	static void Load(string name)
+	{
+		if (name != "ActiveGame")
+		{
+			Out.WriteLine("Only the game loads " + name);
+			return;
+		}
+		Application.LoadLevel(name);
+		Player.RunFrame();
+	}
+
+	/// <summary>
 	/// click PATH [Component field=value ...]: sets the given inspector values on the object's
-	/// components, then sends it OnClick, unless it is hidden or its collider is off.
+	/// components, then sends it OnClick, unless it is hidden or its collider is off. What lives on
+	/// through every scene (GameInfo) is no button.
 	/// </summary>
 	static void Click(string[] words)
 	{
 		GameObject target = Resolve(words[1]);
+		if (Player.Survives(target))
+		{
+			Out.WriteLine("Not a button of the scene: " + words[1]);
+			return;
+		}
 		Component component = null;
 		for (int i = 2; i < words.Length; i++)
 		{

@@ -68,6 +68,12 @@ namespace UnityEngine
 			return roots.ToArray();
 		}
 
+		/// <summary>Whether the object lives on through scene loads (DontDestroyOnLoad).</summary>
+		public static bool Survives(GameObject go)
+		{
+			return go.transform.root.gameObject.bDontDestroy;
+		}
+
 		internal static int SceneIndex(string name)
 		{
 			return scenes.IndexOf(name);

@@ -124,4 +124,16 @@ public class BootTests
 			run.AssertNoException();
 		}
 	}
+
+	[Fact]
+	public void TheStartLoadsNoPaidSceneAndSetsNothingOnGameInfo()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Do("wait 4", "load SelectMode", "click GameInfo GameInfo eGameDifficulty=GDM_Hard");
+			Assert.Equal("Loading_Title", GameRun.Scene);
+			Assert.Equal(EGameDifficultyMode.GDM_Normal, GameInfo.Singleton.eGameDifficulty);
+			run.AssertNoException();
+		}
+	}
 }
