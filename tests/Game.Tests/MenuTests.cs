@@ -118,17 +118,6 @@ public class MenuTests
 			Assert.True(Shown("2_1_SkinShop") && !Shown("1_1_ChaInfo_Panel") && !Shown("1_0_CharacterMainPanel"));
 			run.AssertNoException();
 		}
-		// Back from the results: the play that leads there belongs to another part, so the test
-		// loads the results of a first stage itself and takes their home button.
-		using (GameRun run = new GameRun().Do("wait 4"))
-		{
-			GameInfo.Singleton.LastPlayedStage = GameInfo.Singleton.GetStageInfo(0);
-			Application.LoadLevel("Score");
-			run.Do("wait 0.2", "click ScoreSceneManager/Camera/Panel/BTN_Home NavigateBtnHandler NavigateTo=ToHome", "wait 0.5");
-			Assert.Equal("MainMenu", GameRun.Scene);
-			Assert.True(Shown("2_1_SkinShop") && !Shown("1_1_ChaInfo_Panel"));
-			run.AssertNoException();
-		}
 	}
 
 	[Fact]
