@@ -40,6 +40,18 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>
+	/// The door row's drag panel "CameraPos" under the camera's first child, clipped to the
+	/// 1280-wide view (the creatures read its clip range).
+	/// </summary>
+	static GameObject DragPanel(Camera camera)
+	{
+		GameObject drag = Child(camera.transform.GetChild(0).gameObject, "CameraPos");
+		drag.AddComponent<UIGamePanel>();
+		drag.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 1280, 720);
+		return drag;
+	}
+
 	/// <summary>The MessageBox under panel, answering to owner.</summary>
 	static GameObject MessageBox(GameObject panel, MonoBehaviour owner, MsgBoxOwner ownerClass)
 	{

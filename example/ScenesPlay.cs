@@ -11,9 +11,7 @@ public static partial class Scenes
 	static void Play()
 	{
 		MainGameManager manager = Manager<MainGameManager>();
-		GameObject drag = Child(manager.uiCamera.transform.GetChild(0).gameObject, "CameraPos");
-		drag.AddComponent<UIGamePanel>();
-		drag.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 1280, 720);
+		GameObject drag = DragPanel(manager.uiCamera);
 		manager.uiDragCamera = drag;
 		manager.uiDoorGrid = Child(drag, "DoorGrid");
 		manager.uiDraggableBG = Child(drag, "DraggableBG");

@@ -10,9 +10,7 @@ public static partial class Scenes
 	static void TutorialPlay()
 	{
 		TutorialSceneManager manager = Manager<TutorialSceneManager>();
-		GameObject cameraPos = Child(manager.uiCamera.transform.GetChild(0).gameObject, "CameraPos");
-		cameraPos.AddComponent<UIPanel>().clipRange = new Vector4(0, 0, 1280, 720);
-		cameraPos.AddComponent<UIGamePanel>();
+		GameObject cameraPos = DragPanel(manager.uiCamera);
 		manager.uiDragPanel = cameraPos;
 		manager.uiPanel = Child(manager.gameObject, "uiPanel");
 		manager.uiEffectPanel = Child(manager.gameObject, "uiEffectPanel");
