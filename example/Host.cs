@@ -107,30 +107,22 @@ public static class Host
 	}
 
 	/// <summary>
-	/// click PATH [Component field=value ...]: sets the given inspector values on the object's
-	/// components, then sends it OnClick, unless it is hidden or its collider is off. What lives on
-	/// through every scene (GameInfo) is no button.
+	/// click PATH: sends OnClick to what the scene holds at PATH, unless it is hidden or its
+	/// collider is off; no script or value is typed. What lives on through every scene (GameInfo)
+	/// is no button.
 	/// </summary>
 	static void Click(string[] words)
 	{
+		if (words.Length > 2)
+		{
+			Out.WriteLine("A click takes only a PATH: " + string.Join(" ", words));
+			return;
+		}
 		GameObject target = Resolve(words[1]);
 		if (Player.Survives(target))
 		{
 			Out.WriteLine("Not a button of the scene: " + words[1]);
 			return;
-		}
-		Component component = null;
-		for (int i = 2; i < words.Length; i++)
-		{
-			int iEquals = words[i].IndexOf('=');
-			if (iEquals < 0)
-			{
-				component = target.GetComponent(FindType(words[i]));
-				continue;
-			}
-			if (component == null)
-				throw new ArgumentException("no component named before " + words[i]);
-			SetValue(component, words[i].Substring(0, iEquals), words[i].Substring(iEquals + 1));
 		}
 		BoxCollider[] colliders = target.GetComponents<BoxCollider>();
 		if (!target.activeInHierarchy || (colliders.Length > 0 && !colliders[0].enabled))
@@ -142,45 +134,10 @@ public static class Host
 		Player.RunFrame();
 	}
 
-	static Type FindType(string name)
-	{
-		foreach (Assembly assembly in new Assembly[] { typeof(GameInfo).Assembly, typeof(GameObject).Assembly })
-		{
-			foreach (Type type in assembly.GetTypes())
-			{
-				if (type.Name == name && typeof(Component).IsAssignableFrom(type))
-					return type;
-			}
-		}
-		throw new ArgumentException("no component type " + name);
-	}
-
-	static void SetValue(Component component, string member, string text)
-	{
-		FieldInfo field = component.GetType().GetField(member);
-		PropertyInfo property = field == null ? component.GetType().GetProperty(member) : null;
-		if (field == null && property == null)
-			throw new ArgumentException(component.GetType().Name + " has no " + member);
-		Type type = field != null ? field.FieldType : property.PropertyType;
-		object value;
-		if (type.IsEnum)
-			value = Enum.Parse(type, text);
-		else if (type == typeof(GameObject))
-			value = Resolve(text);
-		else if (typeof(Component).IsAssignableFrom(type))
-			value = Resolve(text).GetComponent(type);
-		else
-			value = Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
-		if (field != null)
-			field.SetValue(component, value);
-		else
-			property.SetValue(component, value);
-	}
-
 	/// <summary>
 	/// send PATH MESSAGE [ARG]: a message that the engine or the UI toolkit would send (an input
-	/// event, the pause, or an event of a clip), never an answer of the billing plugin or a
-	/// script's own call.
+	/// event other than a click, the pause, or an event of a clip), never an answer of the billing
+	/// plugin or a script's own call.
 	/// </summary>
 	static void Send(string[] words)
 	{
@@ -193,7 +150,7 @@ public static class Host
 		Player.RunFrame();
 	}
 
-	static readonly string[] EngineMessages = { "OnPress", "OnDrag", "OnClick", "OnApplicationPause" };
+	static readonly string[] EngineMessages = { "OnPress", "OnDrag", "OnApplicationPause" };
 
 	static bool IsClipEvent(string name)
 	{
@@ -279,8 +236,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Prints the active objects from go down, each with its path, its labels' text and its
-	/// sprites' names.
+	/// Prints the active objects from go down, each with its path, its labels' text, its sprites'
+	/// names and the handlers that a click presses there.
 	/// </summary>
 	static void Show(GameObject go, string path)
 	{
@@ -291,6 +248,11 @@ public static class Host
 			line += " label=\"" + label.text + "\"";
 		foreach (UISprite sprite in go.GetComponents<UISprite>())
 			line += " sprite=" + sprite.spriteName;
+		foreach (Component component in go.GetComponents<Component>())
+		{
+			if (component.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				line += " click=" + component.GetType().Name;
+		}
 		Out.WriteLine(line);
 		foreach (Transform child in Children(go.transform))
 			Show(child.gameObject, path + "/" + Name(child.gameObject));

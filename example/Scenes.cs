@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The build's scene list and a builder for each scene: what the engine loaded from the scene
-/// files. A builder makes the scene's manager object and what the manager's own code cannot find
-/// by itself; everything else that the scripts look up by name is made blank on demand.
+/// files. A builder makes the scene's manager object, what the manager's own code cannot find by
+/// itself and every button of the scene with its handler and inspector values; everything else
+/// that the scripts look up by name is made blank on demand.
 /// </summary>
 public static partial class Scenes
 {
@@ -40,6 +41,22 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>A button of the scene: a new child of parent carrying its handler T.</summary>
+	static T Button<T>(GameObject parent, string name, bool bActive = true) where T : Component
+	{
+		return Child(parent, name, bActive).AddComponent<T>();
+	}
+
+	/// <summary>A UIPanelButton that sends the action of its panel to the manager on uiParent.</summary>
+	static UIPanelButton PanelButton(GameObject parent, string name, GameObject uiParent, MenuPanel panel, MenuAction action)
+	{
+		UIPanelButton button = Button<UIPanelButton>(parent, name);
+		button.uiParent = uiParent;
+		button.panel = panel;
+		button.action = action;
+		return button;
+	}
+
 	/// <summary>
 	/// The door row's drag panel "CameraPos" under the camera's first child, clipped to the
 	/// 1280-wide view (the creatures read its clip range).
@@ -52,12 +69,14 @@ public static partial class Scenes
 		return drag;
 	}
 
-	/// <summary>The MessageBox under panel, answering to owner.</summary>
+	/// <summary>The MessageBox under panel, answering to owner, with its BTN_OK and BTN_Cancel.</summary>
 	static GameObject MessageBox(GameObject panel, MonoBehaviour owner, MsgBoxOwner ownerClass)
 	{
 		MsgBox box = Child(panel, "MessageBox").AddComponent<MsgBox>();
 		box.Owner = owner.gameObject;
 		box.OwnerClass = ownerClass;
+		Button<MsgBoxButton>(box.gameObject, "BTN_OK").btnId = MsgBoxId.OK;
+		Button<MsgBoxButton>(box.gameObject, "BTN_Cancel").btnId = MsgBoxId.Cancel;
 		return box.gameObject;
 	}
 

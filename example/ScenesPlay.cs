@@ -6,11 +6,13 @@ public static partial class Scenes
 	/// The play scene: MainGameManager with its drag panel "CameraPos" (the clip range that the
 	/// creatures read) holding the door row, and the prefabs that it instantiates, kept under an
 	/// inactive holder: the doors and their sign, the creatures named as the code compares them,
-	/// the boss with its four parts, and the effects whose handlers or own clips the play waits on.
+	/// the boss with its four parts, and the effects whose handlers or own clips the play waits on;
+	/// the pause button BTN_Pause, whose grandparent the pause box goes under.
 	/// </summary>
 	static void Play()
 	{
 		MainGameManager manager = Manager<MainGameManager>();
+		Button<PlayBtnHandler>(manager.uiCamera.transform.GetChild(0).gameObject, "BTN_Pause");
 		GameObject drag = DragPanel(manager.uiCamera);
 		manager.uiDragCamera = drag;
 		manager.uiDoorGrid = Child(drag, "DoorGrid");

@@ -130,9 +130,9 @@ public class BootTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			run.Do("wait 4", "load SelectMode", "click GameInfo GameInfo eGameDifficulty=GDM_Hard");
+			run.Do("wait 4", "load SelectMode", "click GameInfo");
 			Assert.Equal("Loading_Title", GameRun.Scene);
-			Assert.Equal(EGameDifficultyMode.GDM_Normal, GameInfo.Singleton.eGameDifficulty);
+			Assert.Contains("Not a button of the scene: GameInfo", run.Output.ToString());
 			run.AssertNoException();
 		}
 	}

@@ -79,7 +79,7 @@ public sealed class GameRun : IDisposable
 		GameRun run = new GameRun().Do("wait 4");
 		User.HadRunTutorial = true;
 		profile(User);
-		return run.Do("click Loading_GM/Camera/Panel/BTN_Start LoadingMenuHandler navigate=StartGame", "wait 0.1");
+		return run.Do("click Loading_GM/Camera/Panel/BTN_Start", "wait 0.1");
 	}
 
 	const string Grid = "MainGameManager/Camera/Panel/CameraPos/DoorGrid";

@@ -10,9 +10,9 @@ public class MenuTests
 	const string Ok = "click " + P + "10_MessageBox/MessageBox/BTN_OK";
 	const string Grid = P + "1_2_Cha_Inventory_Panel/Inventory_Panel/Grid/Inventory_Item";
 	const string Slot = "click " + P + "1_0_CharacterMainPanel/Character_Info/Slot_";
-	const string LevelUp = "click " + P + "1_1_ChaInfo_Panel/BTN_SkinLevelUp UIPanelButton panel=CharInfo action=SkinLevelUp uiParent=MainMenuManager";
+	const string LevelUp = "click " + P + "1_1_ChaInfo_Panel/BTN_SkinLevelUp";
 	const string Shop = P + "2_2_ItemShop_Panel";
-	const string Buy = "click " + Shop + "/ItemInfo/BuyItem UIPanelButton panel=ItemShop action=Purchase uiParent=" + Shop;
+	const string Buy = "click " + Shop + "/ItemInfo/BuyItem";
 	const string Skins = P + "2_1_SkinShop";
 
 	/// <summary>
@@ -23,7 +23,7 @@ public class MenuTests
 		GameRun run = new GameRun().Do("wait 4");
 		if (arrange != null)
 			arrange(GameRun.User);
-		return run.Do("click Loading_GM/Camera/Panel/BTN_" + (navigate == Navigate.Shop ? "Shop" : "Char") + " LoadingMenuHandler navigate=" + navigate, "wait 0.2");
+		return run.Do("click Loading_GM/Camera/Panel/BTN_" + (navigate == Navigate.Shop ? "Shop" : "Char"), "wait 0.2");
 	}
 
 	static UserInfo Saved(GameRun run)
@@ -60,17 +60,17 @@ public class MenuTests
 
 	static string Select(int iCell)
 	{
-		return "click " + Grid + (iCell + 1) + " UIPanelButton panel=CharInven action=SelectItem uiParent=MainMenuManager";
+		return "click " + Grid + (iCell + 1);
 	}
 
 	static string SelectProduct(int iItem)
 	{
-		return "click " + Shop + "/ItemWindow/Item" + iItem + " UIPanelButton panel=ItemShop action=SelectItem uiParent=" + Shop;
+		return "click " + Shop + "/ItemWindow/Item" + iItem;
 	}
 
-	static string SkinButton(int i, string action = "SkinState")
+	static string SkinButton(int i)
 	{
-		return "click " + Skins + "/uiSkins[" + i + "]/StateButton UIPanelButton panel=SkinShop action=" + action + " uiParent=" + Skins;
+		return "click " + Skins + "/uiSkins[" + i + "]/StateButton";
 	}
 
 	/// <summary>Drags the icon of an inventory cell to a screen point (the builder's layout).</summary>
@@ -96,19 +96,19 @@ public class MenuTests
 		{
 			Assert.True(Shown("1_1_ChaInfo_Panel") && Shown("1_0_CharacterMainPanel"));
 			Assert.False(Shown("1_2_Cha_Inventory_Panel") || Shown("2_1_SkinShop") || Shown("2_2_ItemShop_Panel") || Shown("10_MessageBox"));
-			run.Do(Tabs + "BTN_Character_Inventory UIPanelButton uiParent=MainMenuManager");
+			run.Do(Tabs + "BTN_Character_Inventory");
 			Assert.True(Shown("1_2_Cha_Inventory_Panel") && !Shown("1_1_ChaInfo_Panel"));
 			Assert.Equal("BTN_ChaTab_Inventory_On", Sprite("UI_Panel/GameBG/BTN_Character_Inventory"));
-			run.Do(Tabs + "BTN_Shop UIPanelButton panel=MainMenu action=SwitchToShop uiParent=MainMenuManager");
+			run.Do(Tabs + "BTN_Shop");
 			Assert.True(Shown("2_1_SkinShop") && !Shown("1_2_Cha_Inventory_Panel") && !Shown("1_0_CharacterMainPanel"));
 			Assert.Equal("BTN_Shop_On", Sprite("UI_Panel/GameBG/BTN_Shop"));
 			Assert.Equal(MenuAction.OpenItemShop, GameRun.At(P + "UI_Panel/GameBG/BTN_Character_Inventory").GetComponent<UIPanelButton>().action);
 			run.Do(Tabs + "BTN_Character_Inventory");
 			Assert.True(Shown("2_2_ItemShop_Panel") && !Shown("2_1_SkinShop"));
 			Assert.Equal("BTN_ShopTab_Skin_Off", Sprite("UI_Panel/GameBG/BTN_Character_Info"));
-			run.Do(Tabs + "BTN_Character_Info UIPanelButton uiParent=MainMenuManager");
+			run.Do(Tabs + "BTN_Character_Info");
 			Assert.True(Shown("2_1_SkinShop") && !Shown("2_2_ItemShop_Panel"));
-			run.Do(Tabs + "BTN_Character UIPanelButton panel=MainMenu action=SwitchToChar uiParent=MainMenuManager");
+			run.Do(Tabs + "BTN_Character");
 			Assert.True(Shown("1_1_ChaInfo_Panel") && Shown("1_0_CharacterMainPanel") && !Shown("2_1_SkinShop"));
 			Assert.Equal(MenuAction.OpenCharInven, GameRun.At(P + "UI_Panel/GameBG/BTN_Character_Inventory").GetComponent<UIPanelButton>().action);
 			run.AssertNoException();
@@ -209,7 +209,7 @@ public class MenuTests
 		using (GameRun run = Menu(Navigate.Shop))
 		{
 			for (int i = 0; i < 6; i++)
-				run.Do(SkinButton(0, "GoToNext"));
+				run.Do("click " + Skins + "/BTN_Next");
 			Assert.Equal("Storm Wolf", Text("2_1_SkinShop/uiSkins[0]/SkinName/SkinName"));
 			Assert.Equal("After 10 kills nothing can hurt you for 3 seconds.", Text("2_1_SkinShop/uiSkins[2]/SkinSkillInfo/SkinSkillInfo"));
 			run.Do(SkinButton(2), "wait 0.1");
@@ -217,7 +217,7 @@ public class MenuTests
 			Assert.False(GameRun.User.HasSkin(2000007));
 			for (int i = 0; i < 3; i++)
 				Assert.True(GameRun.At(Skins + "/uiSkins[" + i + "]/StateButton").GetComponent<UIPanelButton>().Enabled);
-			run.Do(SkinButton(0, "GoToPrev"));
+			run.Do("click " + Skins + "/BTN_Prev");
 			Assert.Equal("Wind Wolf", Text("2_1_SkinShop/uiSkins[0]/SkinName/SkinName"));
 			Assert.Null(Message());
 			run.AssertNoException();
@@ -229,7 +229,7 @@ public class MenuTests
 	{
 		using (GameRun run = Menu(Navigate.Shop))
 		{
-			run.Do(Tabs + "BTN_Character_Inventory UIPanelButton uiParent=MainMenuManager", "wait 0.1", SelectProduct(1));
+			run.Do(Tabs + "BTN_Character_Inventory", "wait 0.1", SelectProduct(1));
 			Assert.Equal("UI_Item_Dodge", Sprite("2_2_ItemShop_Panel/ItemWindow/Item1/UI_Item"));
 			Assert.Equal(GameInfo.Singleton.GetItemInfo(1000001).sDesc, Text("2_2_ItemShop_Panel/ItemInfo/ItemInfo_label"));
 			Assert.Equal("300", Text("2_2_ItemShop_Panel/ItemInfo/BuyItem/PriceInfo_Label"));
@@ -248,7 +248,7 @@ public class MenuTests
 	{
 		using (GameRun run = Menu(Navigate.Shop))
 		{
-			run.Do(Tabs + "BTN_Character_Inventory UIPanelButton uiParent=MainMenuManager", "wait 0.1", Buy);
+			run.Do(Tabs + "BTN_Character_Inventory", "wait 0.1", Buy);
 			Assert.Equal(Str(StringId.RequireSelection), Message());
 			GameRun.User.iGold = 100;
 			run.Do(Ok, SelectProduct(1), Buy);
@@ -281,7 +281,7 @@ public class MenuTests
 		}))
 		{
 			UserSkin skin = GameRun.User.EquippedSkin;
-			run.Do(Tabs + "BTN_Character_Inventory UIPanelButton uiParent=MainMenuManager", "wait 0.1");
+			run.Do(Tabs + "BTN_Character_Inventory", "wait 0.1");
 			Assert.False(Shown("1_2_Cha_Inventory_Panel/Inventory_Panel/Grid/Inventory_Item1/BTN_Equip"));
 			run.Do(Select(0));
 			Assert.True(Shown("1_2_Cha_Inventory_Panel/Inventory_Panel/Grid/Inventory_Item1/BTN_Equip"));
@@ -322,7 +322,7 @@ public class MenuTests
 			user.UpdateItemEffect();
 		}))
 		{
-			run.Do(Tabs + "BTN_Character_Inventory UIPanelButton uiParent=MainMenuManager", "wait 0.1", Select(0), "click " + Grid + "1/BTN_Equip");
+			run.Do(Tabs + "BTN_Character_Inventory", "wait 0.1", Select(0), "click " + Grid + "1/BTN_Equip");
 			Assert.Equal(Str(StringId.UniqueDuplicated), Message());
 			run.Do(Ok);
 			Drag(run, 1, 390, 160);
@@ -380,9 +380,9 @@ public class MenuTests
 		}))
 		{
 			// Cancel on the question, then OK on the shop's messages
-			run.Do(Tabs + "BTN_Character UIPanelButton panel=MainMenu action=SwitchToChar uiParent=MainMenuManager", Slot + "1",
-				"click " + P + "10_MessageBox/MessageBox/BTN_Cancel", Tabs + "BTN_Shop UIPanelButton panel=MainMenu action=SwitchToShop uiParent=MainMenuManager",
-				Tabs + "BTN_Character_Inventory UIPanelButton uiParent=MainMenuManager", "wait 0.1", Buy, Ok);
+			run.Do(Tabs + "BTN_Character", Slot + "1",
+				"click " + P + "10_MessageBox/MessageBox/BTN_Cancel", Tabs + "BTN_Shop",
+				Tabs + "BTN_Character_Inventory", "wait 0.1", Buy, Ok);
 			Assert.Equal(1000001, GameRun.User.EquippedSkin.Slots[0].Item.iIndex);
 			// taken off with OK, then OK on a purchase's message
 			run.Do(Tabs + "BTN_Character", Slot + "1", Ok, Tabs + "BTN_Shop", Tabs + "BTN_Character_Inventory", SelectProduct(1), Buy, Ok);

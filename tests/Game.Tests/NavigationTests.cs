@@ -22,8 +22,8 @@ public class NavigationTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			run.Do("wait 4", "click Loading_GM/Camera/Panel/BTN_Char LoadingMenuHandler navigate=Character", "wait 0.5",
-				"click MainMenuManager/Camera/Panel/BTN_Back HistoryBackBtn Scene=MainMenu", "wait 0.1");
+			run.Do("wait 4", "click Loading_GM/Camera/Panel/BTN_Char", "wait 0.5",
+				"click MainMenuManager/Camera/Panel/BTN_Back", "wait 0.1");
 			Assert.Equal("MainMenu", GameRun.Scene);
 			run.Do("wait 0.2");
 			Assert.Equal("Loading_Title", GameRun.Scene);
@@ -36,8 +36,8 @@ public class NavigationTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			string sToMenu = "click Loading_GM/Camera/Panel/BTN_Char LoadingMenuHandler navigate=Character";
-			string sBack = "click MainMenuManager/Camera/Panel/BTN_Back HistoryBackBtn Scene=MainMenu";
+			string sToMenu = "click Loading_GM/Camera/Panel/BTN_Char";
+			string sBack = "click MainMenuManager/Camera/Panel/BTN_Back";
 			run.Do("wait 4", sToMenu, "wait 0.5");
 			GameInfo.Singleton.History = SceneName.OTTWolf;
 			GameInfo.Singleton.History = SceneName.Score;
@@ -79,26 +79,12 @@ public class NavigationTests
 	}
 
 	[Fact]
-	public void PlayButtonPausesUnderItsGrandparentAndResumesWhenStopped()
-	{
-		using (GameRun run = new GameRun())
-		{
-			run.Do("wait 4", "click Loading_GM/Camera/Panel/BTN_Pause PlayBtnHandler", "wait 0.1");
-			Assert.Equal(0.0f, Time.timeScale);
-			Assert.True(GameRun.At("Loading_GM/Camera/PauseMessageBox(Clone)").activeInHierarchy);
-			run.Do("click Loading_GM/Camera/Panel/BTN_Pause");
-			Assert.Equal(1.0f, Time.timeScale);
-			run.AssertNoException();
-		}
-	}
-
-	[Fact]
 	public void ActivationFromTitleWithStoredFlagUnlocksSavesAndSelectsMode()
 	{
 		using (GameRun run = AtTitleReadyToActivate())
 		{
 			CarrierActivity.Current.Call("SetActivateFlag", "001", true);
-			run.Do("click " + Title + " LoadingMenuHandler navigate=StartGame", "wait 0.1");
+			run.Do("click " + Title + "", "wait 0.1");
 			Assert.Equal("SelectMode", GameRun.Scene);
 			Assert.Equal(0, Count(run, "Payment"));
 			run.AssertNoException();
@@ -124,7 +110,7 @@ public class NavigationTests
 			Assert.False(GameRun.At(Active + "MessagePanel").activeSelf);
 			run.Do("click " + Active + "UI_Panel/BTN_ActiveGame");
 			Assert.Equal("You can spend at most 50 yuan a day.", GameRun.At(Active + "MessagePanel/MessageBox/Message_Label").GetComponent<UILabel>().text);
-			run.Do("click " + Active + "MessagePanel/MessageBox/BTN_OK MsgBoxButton btnId=OK");
+			run.Do("click " + Active + "MessagePanel/MessageBox/BTN_OK");
 			Assert.False(GameRun.At(Active + "MessagePanel").activeSelf);
 			GameRun.User.iMonthSpent = 296;
 			run.Do("click " + Active + "UI_Panel/BTN_ActiveGame");
@@ -136,7 +122,7 @@ public class NavigationTests
 			Assert.Equal(1, Count(run, "Payment 001: the carrier answers unpaid"));
 			Assert.Equal("ActiveGame", GameRun.Scene);
 			Assert.False(GameRun.User.CanEnterInfinite);
-			run.Do("click " + Active + "BTN_Exit ActiveExitBtn");
+			run.Do("click " + Active + "BTN_Exit");
 			Assert.Equal("Loading_Title", GameRun.Scene);
 			run.AssertNoException();
 		}

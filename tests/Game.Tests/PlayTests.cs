@@ -252,7 +252,8 @@ public class PlayTests
 			Assert.Equal("1", Label(Game + "/uiSlotItem[2]/_P_ItemCount"));
 			Play(run, 30, () => Creatures().Count > 0, p => false);
 			// The knife's roll came up for this creature.
-			run.Do("click " + Creatures()[0] + " NPCManager bOneShotByItem=true", "wait 0.1");
+			At(Creatures()[0]).GetComponent<NPCManager>().bOneShotByItem = true;
+			run.Do("click " + Creatures()[0], "wait 0.1");
 			Assert.Equal("", Label(Game + "/uiSlotItem[2]/_P_ItemCount"));
 			Play(run, 60, () => false);
 			Assert.Equal("Score", GameRun.Scene);
@@ -298,7 +299,8 @@ public class PlayTests
 		using (GameRun run = Start(0, EGameDifficultyMode.GDM_Normal, Skin(2000005)))
 		{
 			Play(run, 60, () => Creatures().Count == 2, p => false);
-			run.Do("click " + Creatures()[0] + " NPCManager bKillAll=true");
+			At(Creatures()[0]).GetComponent<NPCManager>().bKillAll = true;
+			run.Do("click " + Creatures()[0]);
 			Assert.Empty(Creatures());
 			Assert.NotNull(Find(Effects, "uiSkinSkillEffect(Clone)"));
 			run.AssertNoException();
@@ -320,6 +322,20 @@ public class PlayTests
 				return iTimes == 2;
 			});
 			Assert.Equal(2, iTimes);
+			run.AssertNoException();
+		}
+	}
+
+	[Fact]
+	public void PauseButtonPausesUnderItsGrandparentAndResumesWhenPressedAgain()
+	{
+		using (GameRun run = Start(0))
+		{
+			run.Do("click " + Game + "/Camera/Panel/BTN_Pause", "wait 0.1");
+			Assert.Equal(0.0f, Time.timeScale);
+			Assert.True(Shown(Game + "/Camera/PauseMessageBox(Clone)"));
+			run.Do("click " + Game + "/Camera/Panel/BTN_Pause");
+			Assert.Equal(1.0f, Time.timeScale);
 			run.AssertNoException();
 		}
 	}

@@ -128,7 +128,7 @@ public class ScoreTests
 			Assert.Equal("You earned 20 gold. Pay 2 yuan to get 3 times as much?", Label(Box + "Message_Label"));
 			Assert.True(Shown(Box + "BTN_OK") && Shown(Box + "BTN_Cancel"));
 			Assert.Equal(7, GameRun.User.iGold);
-			run.Do("click " + Box + "BTN_Cancel MsgBoxButton btnId=Cancel", "wait 0.1");
+			run.Do("click " + Box + "BTN_Cancel", "wait 0.1");
 			Assert.False(Shown(Panel + "Message_Panel"));
 			Assert.Equal(27, GameRun.User.iGold);
 			Assert.Equal(0, Count(run, "Payment"));
@@ -146,13 +146,13 @@ public class ScoreTests
 	{
 		using (GameRun run = Repeated(user => { user.iDaySpent = iDaySpent; user.iMonthSpent = iMonthSpent; }))
 		{
-			run.Do("click " + Box + "BTN_OK MsgBoxButton btnId=OK", "wait 0.1");
+			run.Do("click " + Box + "BTN_OK", "wait 0.1");
 			Assert.Equal(sLimit == null ? 1 : 0, Count(run, "Payment 007: the carrier answers unpaid"));
 			if (sLimit != null)
 			{
 				Assert.Equal(sLimit, Label(Box + "Message_Label"));
 				Assert.False(Shown(Box + "BTN_Cancel"));
-				run.Do("click " + Box + "BTN_OK MsgBoxButton btnId=OK", "wait 0.1");
+				run.Do("click " + Box + "BTN_OK", "wait 0.1");
 			}
 			Assert.False(Shown(Panel + "Message_Panel"));
 			Assert.Equal("Score", GameRun.Scene);
@@ -204,14 +204,14 @@ public class ScoreTests
 	{
 		using (GameRun run = Results(Endless(user => { }), p => false))
 		{
-			run.Do("click " + Panel + "UI_Panel/BTN_Stage NavigateBtnHandler NavigateTo=ToStage", "wait 0.3");
+			run.Do("click " + Panel + "UI_Panel/BTN_Stage", "wait 0.3");
 			Assert.Equal("Stage_Window", GameRun.Scene);
 			Assert.Equal(EGameMode.GM_Stage, GameInfo.Singleton.eGameMode);
 			run.AssertNoException();
 		}
 		using (GameRun run = Results(Stage(0, user => { })))
 		{
-			run.Do("click " + Panel + "UI_Panel/BTN_Home NavigateBtnHandler NavigateTo=ToHome", "wait 0.3");
+			run.Do("click " + Panel + "UI_Panel/BTN_Home", "wait 0.3");
 			Assert.Equal("MainMenu", GameRun.Scene);
 			Assert.True(Shown("MainMenuManager/Camera/Panel/2_1_SkinShop"));
 			run.AssertNoException();
@@ -244,9 +244,9 @@ public class ScoreTests
 		{
 			run.Do("click " + Retry, "wait 0.3");
 			Assert.Equal("Out of ribs. Buy 5 ribs for 2 yuan?", Label(Box + "Message_Label"));
-			run.Do("click " + Box + "BTN_Cancel MsgBoxButton btnId=Cancel");
+			run.Do("click " + Box + "BTN_Cancel");
 			Assert.False(Shown(Panel + "Message_Panel"));
-			run.Do("click " + Retry, "wait 0.3", "click " + Box + "BTN_OK MsgBoxButton btnId=OK", "wait 0.1");
+			run.Do("click " + Retry, "wait 0.3", "click " + Box + "BTN_OK", "wait 0.1");
 			Assert.Equal(1, Count(run, "Payment 008: the carrier answers unpaid"));
 			Assert.False(Shown(Panel + "Message_Panel"));
 			Assert.Equal(0, GameRun.User.iRib);
@@ -254,7 +254,7 @@ public class ScoreTests
 			run.Do("click " + Retry, "wait 0.3");
 			Assert.True(Shown(Box + "BTN_Cancel"));
 			Assert.Equal("Score", GameRun.Scene);
-			run.Do("click " + Box + "BTN_Cancel MsgBoxButton btnId=Cancel");
+			run.Do("click " + Box + "BTN_Cancel");
 
 			// Ribs sold for gold are not offered: the market sells them for cash, so the test
 			// changes the table to reach that branch.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static GameRun;
@@ -56,10 +57,10 @@ public class SelectionTests
 			Assert.Equal("SelectMode", GameRun.Scene);
 			Assert.True(Shown(Mode + "MessagePanel/MessageBox/BTN_Cancel"));
 			Assert.Equal("Not enough rib, Would you buy rib now?", Label(Mode + "MessagePanel/MessageBox/Message_Label"));
-			run.Do("click " + Mode + "MessagePanel/MessageBox/BTN_Cancel MsgBoxButton btnId=Cancel");
+			run.Do("click " + Mode + "MessagePanel/MessageBox/BTN_Cancel");
 			Assert.False(Shown(Mode + "MessagePanel"));
 			Assert.Equal(0, GameRun.User.iRib);
-			run.Do("click " + Mode + "UIPanel/InfiniteMode", "click " + Mode + "MessagePanel/MessageBox/BTN_OK MsgBoxButton btnId=OK");
+			run.Do("click " + Mode + "UIPanel/InfiniteMode", "click " + Mode + "MessagePanel/MessageBox/BTN_OK");
 			Assert.False(Shown(Mode + "MessagePanel"));
 			Assert.Equal("SelectMode", GameRun.Scene);
 			run.AssertNoException();
@@ -71,15 +72,57 @@ public class SelectionTests
 	[Fact]
 	public void ModeButtonsSetTheModeAndLoadTheirScene()
 	{
-		using (GameRun run = new GameRun())
+		using (GameRun run = FromTitle(user => user.CanEnterInfinite = true))
 		{
-			run.Do("wait 4", "click Loading_GM/Camera/Panel/BTN_Stage StageModeBtnHandler");
+			run.Do("click " + Mode + "UIPanel/BTN_Stage");
 			Assert.Equal("Stage_Window", GameRun.Scene);
 			Assert.Equal(EGameMode.GM_Stage, GameInfo.Singleton.eGameMode);
-			run.Do("wait 0.1", "click " + Win + "BTN_Endless InfiniteModeBtnHandler");
+			run.AssertNoException();
+		}
+		using (GameRun run = FromTitle(user => user.CanEnterInfinite = true))
+		{
+			run.Do("click " + Mode + "UIPanel/BTN_Endless");
 			Assert.Equal("OTTWolf", GameRun.Scene);
 			Assert.Equal(EGameMode.GM_Infinite, GameInfo.Singleton.eGameMode);
-			Assert.Equal(3, GameRun.User.iRib);
+			run.AssertNoException();
+		}
+	}
+
+	[Fact]
+	public void AnUnactivatedProfileReachesNeitherEndlessNorALockedStage()
+	{
+		// No button that the title shows opens endless mode.
+		List<string> buttons = new List<string>();
+		using (GameRun title = new GameRun().Do("wait 4", "show Loading_GM"))
+		{
+			foreach (string sLine in title.Output.ToString().Split('\n'))
+			{
+				if (sLine.Contains(" click="))
+					buttons.Add(sLine.Split(' ')[0]);
+			}
+		}
+		Assert.Contains("Loading_GM/Camera/Panel/BTN_Start", buttons);
+		foreach (string sButton in buttons)
+		{
+			using (GameRun run = new GameRun().Do("wait 4"))
+			{
+				GameRun.User.HadRunTutorial = true;
+				run.Do("click " + sButton, "wait 0.5");
+				Assert.NotEqual("OTTWolf", GameRun.Scene);
+			}
+		}
+		// A locked stage's Play stays refused to click and to send, and takes no typed values.
+		using (GameRun run = FromTitle(user => { }))
+		{
+			string sPlay = Info + "BTN_Play";
+			Click(run, "UIPanel/BTN_Next");
+			run.Do("click " + sPlay, "click " + sPlay + " StageBtnHandler Action=Play", "send " + sPlay + " OnClick",
+				"send " + sPlay + " OnAction", "click " + sPlay, "wait 0.3");
+			Assert.Equal(2, Count(run, "Not clickable: " + sPlay));
+			Assert.Contains("A click takes only a PATH", run.Output.ToString());
+			Assert.Contains("Not a message of the engine or the UI toolkit: OnClick", run.Output.ToString());
+			Assert.Equal("Stage_Window", GameRun.Scene);
+			Assert.False(GameRun.User.Stages[1].bEnabled);
 			run.AssertNoException();
 		}
 	}
@@ -180,7 +223,7 @@ public class SelectionTests
 			Assert.Equal("You can spend at most 50 yuan a day.", Label(Win + "MessagePanel/MessageBox/Message_Label"));
 			Assert.True(Shown(Win + "MessagePanel/MessageBox/BTN_OK"));
 			Assert.False(Shown(Win + "MessagePanel/MessageBox/BTN_Cancel"));
-			run.Do("click " + Win + "MessagePanel/MessageBox/BTN_OK MsgBoxButton btnId=OK");
+			run.Do("click " + Win + "MessagePanel/MessageBox/BTN_OK");
 			Assert.False(Shown(Win + "MessagePanel/MessageBox"));
 			GameRun.User.iMonthSpent = 300;
 			Click(run, "UIPanel/StageInfo");

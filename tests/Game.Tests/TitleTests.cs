@@ -7,7 +7,6 @@ public class TitleTests
 {
 	const string Panel = "Loading_GM/Camera/Panel/";
 	const string Option = Panel + "Option_Panel/";
-	const string OptionButton = " UIPanelButton uiParent=Loading_GM/Camera/Panel/Option_Panel";
 	const string Page = "TutorialManager/Camera/Panel/";
 
 	static GameRun Title()
@@ -22,7 +21,7 @@ public class TitleTests
 
 	static void Start(GameRun run)
 	{
-		run.Do("click " + Panel + "BTN_Start LoadingMenuHandler navigate=StartGame", "wait 0.5");
+		run.Do("click " + Panel + "BTN_Start", "wait 0.5");
 	}
 
 	[Fact]
@@ -83,16 +82,16 @@ public class TitleTests
 	{
 		using (GameRun run = Title())
 		{
-			run.Do("click " + Panel + "BTN_Setup LoadingMenuHandler navigate=Setup");
+			run.Do("click " + Panel + "BTN_Setup");
 			Assert.Equal("UI_OptionOnLabel", Sprite(Toggle("1_BG_Sound")));
-			run.Do("click " + Toggle("1_BG_Sound") + OptionButton, "click " + Toggle("3_PushMessage") + OptionButton);
+			run.Do("click " + Toggle("1_BG_Sound"), "click " + Toggle("3_PushMessage"));
 			Assert.False(GameInfo.Singleton.Option.bEnableBgm);
 			Assert.True(GameInfo.Singleton.Option.bEnableSoundEffect);
 			Assert.False(GameInfo.Singleton.Option.bEnableNotify);
 			Assert.Equal("UI_OptionOffLabel", Sprite(Toggle("1_BG_Sound")));
 			Assert.Equal("UI_OptionOnLabel", Sprite(Toggle("2_EffectSound")));
 			Assert.Equal("UI_OptionOffLabel", Sprite(Toggle("3_PushMessage")));
-			run.Do("click " + Option + "button_OK" + OptionButton);
+			run.Do("click " + Option + "button_OK");
 			Assert.False(GameRun.At(Panel + "Option_Panel").activeSelf);
 			Assert.False(GameInfo.Singleton.GetComponent<AudioSource>().isPlaying);
 			run.AssertNoException();
@@ -100,7 +99,7 @@ public class TitleTests
 			// The next start reads the saved options, and the first opening shows them.
 			using (GameRun next = run.Restart())
 			{
-				next.Do("wait 4", "click " + Panel + "BTN_Setup LoadingMenuHandler navigate=Setup");
+				next.Do("wait 4", "click " + Panel + "BTN_Setup");
 				Assert.False(GameInfo.Singleton.Option.bEnableNotify);
 				Assert.Equal("UI_OptionOffLabel", Sprite(Toggle("1_BG_Sound")));
 				Assert.Equal("UI_OptionOffLabel", Sprite(Toggle("3_PushMessage")));
@@ -114,15 +113,15 @@ public class TitleTests
 	{
 		using (GameRun run = Title())
 		{
-			run.Do("click " + Panel + "BTN_Setup LoadingMenuHandler navigate=Setup",
-				"click " + Toggle("2_EffectSound") + OptionButton,
-				"click " + Option + "button_Cancel" + OptionButton);
+			run.Do("click " + Panel + "BTN_Setup",
+				"click " + Toggle("2_EffectSound"),
+				"click " + Option + "button_Cancel");
 			Assert.True(GameInfo.Singleton.Option.bEnableSoundEffect);
 			Assert.False(GameRun.At(Panel + "Option_Panel").activeSelf);
 
 			run.Do("click " + Panel + "BTN_Setup");
 			Assert.Equal("UI_OptionOnLabel", Sprite(Toggle("2_EffectSound")));
-			run.Do("click " + Option + "button_OK" + OptionButton);
+			run.Do("click " + Option + "button_OK");
 			Assert.False(File.Exists(Path.Combine(run.SavePath, "opt")));
 			Assert.True(GameInfo.Singleton.GetComponent<AudioSource>().isPlaying);
 			run.AssertNoException();
@@ -134,9 +133,9 @@ public class TitleTests
 	{
 		using (GameRun run = Title())
 		{
-			run.Do("click " + Panel + "BTN_About LoadingMenuHandler navigate=About");
+			run.Do("click " + Panel + "BTN_About");
 			Assert.True(GameRun.At(Panel + "About_Panel").activeSelf);
-			run.Do("click " + Panel + "About_Panel/BTN_Close UIPanelButton panel=About uiParent=Loading_GM");
+			run.Do("click " + Panel + "About_Panel/BTN_Close");
 			Assert.False(GameRun.At(Panel + "About_Panel").activeSelf);
 			run.AssertNoException();
 		}
@@ -147,16 +146,14 @@ public class TitleTests
 	{
 		using (GameRun run = Title())
 		{
-			string sFields = " TutorialGM=TutorialManager Tutorial_IMG=" + Page + "Tutorial_IMG Tutorial_Title_IMG=" + Page + "Tutorial_Title_IMG"
-				+ " Tutorial_Label_IMG=" + Page + "Tutorial_Label_IMG Btn_Next=" + Page + "Btn_Next Btn_Back=" + Page + "Btn_Back";
-			run.Do("click " + Panel + "BTN_Help LoadingMenuHandler navigate=Help", "click " + Page + "Btn_Back");
+			run.Do("click " + Panel + "BTN_Help", "click " + Page + "Btn_Back");
 			Assert.Equal("Tutorial", GameRun.Scene);
 			Assert.Contains("Not clickable: " + Page + "Btn_Back", run.Output.ToString());
 
-			run.Do("click " + Page + "Btn_Next PageButtonHandler isNext=true" + sFields);
+			run.Do("click " + Page + "Btn_Next");
 			Assert.Equal("Tutorial_1", Sprite(Page + "Tutorial_IMG"));
 			Assert.False(GameRun.At(Page + "Tutorial_Title_IMG").activeSelf);
-			run.Do("click " + Page + "Btn_Back PageButtonHandler isNext=false" + sFields);
+			run.Do("click " + Page + "Btn_Back");
 			Assert.False(GameRun.At(Page + "Btn_Back").activeSelf);
 			Assert.True(GameRun.At(Page + "Tutorial_Title_IMG").activeSelf);
 
@@ -171,7 +168,7 @@ public class TitleTests
 			Assert.True(GameRun.At(Page + "Btn_Next").activeSelf);
 			Assert.Equal("UI_Piggy_Info", Sprite(Page + "Tutorial_Label_IMG"));
 
-			run.Do("click " + Page + "Btn_Skip SkipButtonHandler", "wait 0.5");
+			run.Do("click " + Page + "Btn_Skip", "wait 0.5");
 			Assert.Equal("Loading_Title", GameRun.Scene);
 			run.AssertNoException();
 		}
@@ -182,14 +179,14 @@ public class TitleTests
 	{
 		using (GameRun run = Title())
 		{
-			run.Do("click " + Panel + "BTN_More LoadingMenuHandler navigate=More");
+			run.Do("click " + Panel + "BTN_More");
 			Assert.Contains("ViewMoreGames: the carrier's page of more games would open", run.Output.ToString());
 			run.AssertNoException();
 		}
 	}
 
 	[Theory]
-	[InlineData("click " + Panel + "BTN_Exit LoadingMenuHandler navigate=Exit")]
+	[InlineData("click " + Panel + "BTN_Exit")]
 	[InlineData("key Escape")]
 	public void QuitEndsTheProgram(string sCommand)
 	{

@@ -51,7 +51,7 @@ public class TutorialTests
 	static GameRun Begin()
 	{
 		GameRun run = new GameRun();
-		run.Do("wait 4", "click Loading_GM/Camera/Panel/BTN_Start LoadingMenuHandler navigate=StartGame");
+		run.Do("wait 4", "click Loading_GM/Camera/Panel/BTN_Start");
 		return ToZombie(run);
 	}
 
