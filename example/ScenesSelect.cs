@@ -15,7 +15,7 @@ public static partial class Scenes
 		GameObject ui = Child(panel, "UIPanel");
 		foreach (EGameMode mode in new EGameMode[] { EGameMode.GM_Stage, EGameMode.GM_Infinite })
 		{
-			ModeStarter button = Child(ui, mode == EGameMode.GM_Stage ? "StageMode" : "InfiniteMode").AddComponent<ModeStarter>();
+			ModeStarter button = Button<ModeStarter>(ui, mode == EGameMode.GM_Stage ? "StageMode" : "InfiniteMode");
 			button.ModeMgr = manager;
 			button.Mode = mode;
 		}

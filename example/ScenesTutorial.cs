@@ -24,7 +24,7 @@ public static partial class Scenes
 		Child(manager.uiEffectPanel, "UIFocus").AddComponent<TutorialFocus>();
 		GameObject message = Child(manager.uiEffectPanel, "UI_Message");
 		Child(message, "Message_Label").AddComponent<UILabel>();
-		Child(message, "MessageButton").AddComponent<TutorialMsgBox>();
+		Button<TutorialMsgBox>(message, "MessageButton");
 		Child(manager.uiEffectPanel, "UI_Touch").AddComponent<TutorialTouch>();
 
 		GameObject prefabs = Child(manager.gameObject, "Prefabs", false);
