@@ -690,14 +690,14 @@ public class MainMenuManager : MonoBehaviour {
 
 	private void OnClickUnequipItem(int iIndex)
 	{
-		// This is stored before the dialog opens, because the OK path in MessageBox reads it to
-		// decide which slot to unequip.
-		iSlotItem = iIndex;
 		if (GameInfo.Singleton.User.EquippedSkin.Slots[iIndex].bEnabled)
 		{
 			InvenItem it = GameInfo.Singleton.User.EquippedSkin.Slots[iIndex].Item;
 			if (it != null)
 			{
+				// This is stored before the dialog opens, because the OK path in MessageBox reads it to
+				// decide which slot to unequip. An empty slot opens no dialog and stores nothing.
+				iSlotItem = iIndex;
 				SItemInfo iteminfo = GameInfo.Singleton.GetItemInfo(it.iIndex);
 
 				string ask;

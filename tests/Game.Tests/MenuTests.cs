@@ -389,6 +389,10 @@ public class MenuTests
 			Assert.Null(GameRun.User.EquippedSkin.Slots[0].Item);
 			Assert.Single(GameRun.User.InvenItems);
 			Assert.Equal(2, GameRun.User.InvenItems[0].iCount);
+			// an empty slot tapped asks nothing, then OK on a purchase's message
+			run.Do(Tabs + "BTN_Character", Slot + "1", Tabs + "BTN_Shop", Tabs + "BTN_Character_Inventory", SelectProduct(1), Buy, Ok);
+			Assert.Equal(3, GameRun.User.InvenItems[0].iCount);
+			Assert.False(Shown("10_MessageBox"));
 			run.AssertNoException();
 		}
 	}
