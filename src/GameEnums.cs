@@ -162,5 +162,6 @@ public enum ItemEquipError
 	NoSkin,
 	AlreadyEquipped,
 	UniqueDuplicated,
-	SlotLocked
+	SlotLocked,
+	NoInvenSpace
 }

@@ -286,8 +286,11 @@ public class GameInfo : MonoBehaviour
         FileInfo fi = new FileInfo(Application.persistentDataPath + "/usrdat.txt");
         if (fi.Exists) {
             StreamReader fs = new StreamReader(Application.persistentDataPath + "/usrdat.txt", Encoding.Unicode);
-			User = UserInfo.FromJSON(fs.ReadToEnd());
-			fs.Close();
+			try {
+				User = UserInfo.FromJSON(fs.ReadToEnd());
+			} finally {
+				fs.Close();
+			}
 			
         } else {
 			User = UserInfo.FromJSON(txtTestUserInfo.text);
@@ -848,6 +851,7 @@ public class GameInfo : MonoBehaviour
 	{
 		if(msgPause != null) {
 			msgPause.SetActive(false);
+			Destroy(msgPause);
 			msgPause = null;
 			Resources.UnloadUnusedAssets();
 		}

@@ -857,7 +857,7 @@ public class MainGameManager : MonoBehaviour {
         else
         {
             // 콤보 중인 상태에서, 다른 문이 열릴 때
-            if(iComboCount > 0 && fElapsed > 3.0f)
+            if(iComboCount > 0 && fElapsed > 3.0f + fMoreComboElapsed)
             {
                 iComboCount = 0;
                 ComboPoint = EComboPoint.CP_None;

@@ -251,9 +251,10 @@ public class MainMenuManager : MonoBehaviour {
 				uiSlot.GetComponent<EquipItemBtn>().OnClickBtn = OnClickUnequipItem;
 
 				// A skin may have fewer than four slots. Buttons past Slots.Count are hidden, and
-				// the others show the item icon, an empty marker or a lock.
+				// the others are shown again with the item icon, an empty marker or a lock.
 				if (i < EquipSkin.Slots.Count)
 				{
+					uiSlot.SetActive(true);
 					string spriteName;
 					SkinSlot slot = EquipSkin.Slots[i];
 					if (slot.bEnabled)
@@ -389,6 +390,9 @@ public class MainMenuManager : MonoBehaviour {
 					break;
 				case ItemEquipError.UniqueDuplicated:
 					error_msg = GameInfo.StringTable[StringId.UniqueDuplicated];
+					break;
+				case ItemEquipError.NoInvenSpace:
+					error_msg = GameInfo.StringTable[StringId.NoInvenSpace];
 					break;
 			}
 

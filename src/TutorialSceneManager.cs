@@ -833,7 +833,7 @@ public class TutorialSceneManager : MonoBehaviour {
 			if(iComboCount > StageInfo.Status.iMaxCombo) StageInfo.Status.iMaxCombo = iComboCount;
 			
 			fLastPointTime = Time.realtimeSinceStartup;
-		} else if (iComboCount > 0 && fPointTime > 3.0f){
+		} else if (iComboCount > 0 && fPointTime > 3.0f + fLenCombo){
 			iComboCount = 0;
 			cp = EComboPoint.CP_None;
 		}

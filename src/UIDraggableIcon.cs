@@ -48,11 +48,11 @@ public class UIDraggableIcon : MonoBehaviour
 			}
 		}
 		else {
+			bDragIcon = false;
 			// The drop callback fires only if a drag actually made a copy.
 			if(obDragInst != null) {
 				Destroy(obDragInst);
 				obDragInst = null;
-				bDragIcon = false;
 				OnIconDragEnd(p);
 			}
 		}

@@ -688,6 +688,15 @@ public class UserInfo
 		// Old item to be taken off when new item to put on
 		// (move it to inventory)
 		InvenItem oldInvenItem = EquipSkin.Slots[iDestSlot].Item;
+		// When the new item's stack stays, a full inventory may have no room for the old item, which
+		// would be lost; nothing moves then. A copy is checked, as IsRoomInInven may lower its count.
+		if (oldInvenItem != null && newInvenItem.iCount > 1)
+		{
+			InvenItem oldCopy = new InvenItem();
+			oldCopy.iIndex = oldInvenItem.iIndex;
+			oldCopy.iCount = oldInvenItem.iCount;
+			if (!IsRoomInInven(oldCopy)) return ItemEquipError.NoInvenSpace;
+		}
 
 		// Place the item(inven) to the slot(equip)
 		InvenItem equippedItem = new InvenItem();
@@ -717,6 +726,7 @@ public class UserInfo
 			return ItemEquipError.InvalidArg;
 
 		InvenItem invenItem = EquipSkin.Slots[iSlot].Item;
+		if (invenItem == null) return ItemEquipError.InvalidArg;
 		// If the inventory has no room the item stays in the slot and the call reports failure.
 		if (!AddItemToInven(invenItem)) return ItemEquipError.SlotLocked;
 		EquipSkin.Slots[iSlot].Item = null;
@@ -758,7 +768,7 @@ public class UserInfo
 				}
 				else if (InvenItems.Count < 12)
 				{
-					item.iCount = info.iMaxStack - InvenItems[i].iCount;
+					item.iCount -= info.iMaxStack - InvenItems[i].iCount;
 					InvenItems[i].iCount = info.iMaxStack;
 				}
 			}

@@ -190,14 +190,22 @@ public class MenuTests
 	[Fact]
 	public void SkinShopPutsOnAnOwnedSkinAndSaves()
 	{
-		using (GameRun run = Menu(Navigate.Shop, user => user.AddSkin(2000002)))
+		using (GameRun run = Menu(Navigate.Shop, user =>
 		{
+			user.AddSkin(2000002);
+			user.EquippedSkin.bEquipped = false;
+			user.UpdateSkinEffect();
+		}))
+		{
+			Assert.False(GameRun.At(P + "1_0_CharacterMainPanel/Character_Info/Slot_1").activeSelf);
 			Assert.Equal("BTN_Skin_Select", Sprite("2_1_SkinShop/uiSkins[1]/StateButton/StateInfo_BG"));
 			run.Do(SkinButton(1));
 			Assert.Equal(2000002, GameRun.User.EquippedSkin.iIndex);
 			Assert.Equal("BTN_Skin_Used", Sprite("2_1_SkinShop/uiSkins[1]/StateButton/StateInfo_BG"));
 			Assert.Equal("BTN_Skin_Select", Sprite("2_1_SkinShop/uiSkins[0]/StateButton/StateInfo_BG"));
 			Assert.Equal("Hunter Wolf", Text("1_0_CharacterMainPanel/Character_Info/CharacterName"));
+			// the slots hidden while no skin was on come back with it
+			Assert.True(GameRun.At(P + "1_0_CharacterMainPanel/Character_Info/Slot_1").activeSelf);
 			run.AssertNoException();
 			Assert.Equal(2000002, Saved(run).EquippedSkin.iIndex);
 		}
@@ -238,8 +246,14 @@ public class MenuTests
 			Assert.Equal(700, GameRun.User.iGold);
 			Assert.Equal(1000001, GameRun.User.InvenItems[0].iIndex);
 			Assert.Equal("700", Text("UI_Panel/Gold_Score/Gold_Count"));
+			// past a full stack the bought item starts a stack of its own
+			GameRun.User.InvenItems[0].iCount = 10;
+			run.Do(Ok, Buy);
+			Assert.Equal(10, GameRun.User.InvenItems[0].iCount);
+			Assert.Equal(1, GameRun.User.InvenItems[1].iCount);
 			run.AssertNoException();
 			Assert.Equal(1000001, Saved(run).InvenItems[0].iIndex);
+			Assert.Equal(1, GameRun.User.InvenItems[1].iCount);
 		}
 	}
 
@@ -316,8 +330,11 @@ public class MenuTests
 	{
 		using (GameRun run = Menu(Navigate.Character, user =>
 		{
-			user.InvenItems.Add(Item(1000001, 2));
+			user.InvenItems.Add(Item(1000001, 10));
 			user.InvenItems.Add(Item(1000005));
+			user.InvenItems.Add(Item(1000002, 2));
+			while (user.InvenItems.Count < 12)
+				user.InvenItems.Add(Item(1000004));
 			user.EquippedSkin.Slots[0].Item = Item(1000001);
 			user.UpdateItemEffect();
 		}))
@@ -327,13 +344,18 @@ public class MenuTests
 			run.Do(Ok);
 			Drag(run, 1, 390, 160);
 			Assert.Equal(Str(StringId.SlotLocked), Message());
-			Assert.Equal(2, GameRun.User.InvenItems.Count);
+			Assert.Equal(12, GameRun.User.InvenItems.Count);
+			// a stack that stays leaves the taken-off clover no room in a full bag
+			run.Do(Ok, Select(2), "click " + Grid + "3/BTN_Equip");
+			Assert.Equal(Str(StringId.NoInvenSpace), Message());
+			Assert.Equal(1000001, GameRun.User.EquippedSkin.Slots[0].Item.iIndex);
+			Assert.Equal(2, GameRun.User.InvenItems[2].iCount);
 			run.Do(Ok);
 			GameRun.User.EquippedSkin.bEquipped = false;
 			GameRun.User.UpdateSkinEffect();
 			run.Do(Select(0), "click " + Grid + "1/BTN_Equip");
 			Assert.Equal(Str(StringId.NoSkin), Message());
-			Assert.Equal(2, GameRun.User.InvenItems[0].iCount);
+			Assert.Equal(10, GameRun.User.InvenItems[0].iCount);
 			run.AssertNoException();
 		}
 	}

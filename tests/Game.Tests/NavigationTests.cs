@@ -63,12 +63,13 @@ public class NavigationTests
 		{
 			run.Do("wait 4", "send Loading_GM OnApplicationPause true", "wait 1");
 			Assert.Equal(0.0f, Time.timeScale);
-			Assert.True(GameRun.At(Box).activeInHierarchy);
+			GameObject box = GameRun.At(Box);
+			Assert.True(box.activeInHierarchy);
 			run.Do("click " + Box + "/BTNPlay");
 			Assert.Equal(1.0f, Time.timeScale);
-			Assert.False(GameRun.At(Box).activeInHierarchy);
+			Assert.False(box.activeInHierarchy);
 
-			run.Do("send Loading_GM OnApplicationPause true", "wait 0.1", "click " + Box + "[1]/BTNGoHome", "wait 0.1");
+			run.Do("send Loading_GM OnApplicationPause true", "wait 0.1", "click " + Box + "/BTNGoHome", "wait 0.1");
 			Assert.Equal(1.0f, Time.timeScale);
 			Assert.Equal(2, Count(run, "Loaded scene Loading_Title"));
 

@@ -269,6 +269,20 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void StopwatchKeepsTheComboHalfASecondLonger()
+	{
+		using (GameRun run = Start(0, EGameDifficultyMode.GDM_Normal, Skin(2000001, 1000005, 3)))
+		{
+			Play(run, 30, () => (int)Field("iComboCount") > 0);
+			run.Do("wait 3.3");
+			Assert.True((int)Field("iComboCount") > 0);
+			run.Do("wait 0.4");
+			Assert.Equal(0, (int)Field("iComboCount"));
+			run.AssertNoException();
+		}
+	}
+
+	[Fact]
 	public void ShortenFogClearsTheNinjasFogSooner()
 	{
 		using (GameRun run = Start(6, EGameDifficultyMode.GDM_Normal, Skin(2000004)))
