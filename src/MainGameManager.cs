@@ -132,8 +132,8 @@ public class MainGameManager : MonoBehaviour {
         // Fit the 1280x720 layout by taking the larger of the two scale ratios; at 1280x720 both
         // are 1.0, and at 640x360 both are 2.0, giving an orthographic size of 2.
         float fScreenRatio = (float)1280 / Screen.width;
-        float fTemp = (float)720 / Screen.height;
-        float fOrthoSize = fTemp > fScreenRatio ? fTemp : fScreenRatio;
+        float fHeightRatio = (float)720 / Screen.height;
+        float fOrthoSize = fHeightRatio > fScreenRatio ? fHeightRatio : fScreenRatio;
 
         uiRoot.automatic = true; // 얘가 true이면 어떤 해상도에서도 일정하게 나오는 것 같음.
         uiRoot.manualHeight = 720;
@@ -1311,13 +1311,13 @@ public class MainGameManager : MonoBehaviour {
     private void MakeDoors()
     {
         // Centres the row of signs, 70 units apart. Example: 12 doors shift the group left by 390.
-        uiDoorSignGroup.transform.localPosition = new Vector3(0 - ((int)StageInfo.iDoorCount * 30.0f + 30.0f), 0.0f, 0.0f);
+        uiDoorSignGroup.transform.localPosition = new Vector3(0 - (StageInfo.iDoorCount * 30.0f + 30.0f), 0.0f, 0.0f);
         for(int i = 0; i<StageInfo.iDoorCount; ++i)
         {
             
             // The last door gets no item box. Box i sits at i*426 - 213, half a door to the left
             // of door i.
-            if (i < (int)StageInfo.iDoorCount -1)
+            if (i < StageInfo.iDoorCount -1)
             {
                 // 문과 문 사이 아이템 박스 생성
                 if (Doors[i].ItemInst == null)

@@ -50,9 +50,9 @@ public class NPCManager : MonoBehaviour
     // The boss prefab has no NPC_OBJ child, so looking it up on the boss would throw.
     if (this.name != "Boss_Mam(Clone)")
       this.obNpc = this.transform.FindChild("NPC_OBJ").gameObject;
-    if ((UnityEngine.Object) this.transform.FindChild("UI_NPC_Life_Count") != (UnityEngine.Object) null)
+    if (this.transform.FindChild("UI_NPC_Life_Count") != null)
       this.uiNpcLifeCount = this.transform.FindChild("UI_NPC_Life_Count").gameObject;
-    if ((UnityEngine.Object) this.transform.FindChild("UI_NPC_Life") != (UnityEngine.Object) null)
+    if (this.transform.FindChild("UI_NPC_Life") != null)
       this.uiNpcLife = this.transform.FindChild("UI_NPC_Life").gameObject;
     // Half of the panel's clip width less 256, so the bonus pig bounces within that many units
     // either side of centre. A clip width of 1280 gives 512.
@@ -66,16 +66,16 @@ public class NPCManager : MonoBehaviour
     else
     {
       // Only the bonus pig and the boss need extra setup. Every other pig returns here.
-      if (!(this.name == "Boss_Mam(Clone)"))
+      if (this.name != "Boss_Mam(Clone)")
         return;
       // The boss idles for a random 0.8 to 1.3 seconds before each hand attack.
       this.fIdleTime = UnityEngine.Random.Range(0.8f, 1.3f);
-      GameObject gameObject = this.transform.FindChild("EF_Guide_touch_Head").gameObject;
-      gameObject.GetComponent<UISprite>().alpha = 0.0f;
-      gameObject.GetComponent<UISprite>().spriteName = "EF_Guide_touch";
-      gameObject = this.transform.FindChild("EF_Guide_touch_Body").gameObject;
-      gameObject.GetComponent<UISprite>().alpha = 0.0f;
-      gameObject.GetComponent<UISprite>().spriteName = "EF_Guide_touch";
+      GameObject obGuide = this.transform.FindChild("EF_Guide_touch_Head").gameObject;
+      obGuide.GetComponent<UISprite>().alpha = 0.0f;
+      obGuide.GetComponent<UISprite>().spriteName = "EF_Guide_touch";
+      obGuide = this.transform.FindChild("EF_Guide_touch_Body").gameObject;
+      obGuide.GetComponent<UISprite>().alpha = 0.0f;
+      obGuide.GetComponent<UISprite>().spriteName = "EF_Guide_touch";
     }
   }
 
@@ -91,7 +91,7 @@ public class NPCManager : MonoBehaviour
       {
         // For the bonus pig, fActTime[0] is its whole lifetime. Once that passes, the last branch
         // fades it out and removes it.
-        if ((double) this.ModeElapsedTime >= (double) this.NpcInfo.fActTime[0])
+        if (this.ModeElapsedTime >= this.NpcInfo.fActTime[0])
         {
           this.bTimedOut = true;
         }
@@ -100,25 +100,25 @@ public class NPCManager : MonoBehaviour
           this.fMovingTime += Time.deltaTime;
           // The x velocity flips only while the pig is moving outward. This stops it from getting
           // stuck flipping back and forth at the edge.
-          if ((double) this.transform.localPosition.x <= -(double) this.MovingRange && (double) this.Velocity.x < 0.0 || (double) this.transform.localPosition.x >= (double) this.MovingRange && (double) this.Velocity.x > 0.0)
+          if (this.transform.localPosition.x <= -this.MovingRange && this.Velocity.x < 0.0f || this.transform.localPosition.x >= this.MovingRange && this.Velocity.x > 0.0f)
             this.Velocity.x = -this.Velocity.x;
-          if ((double) this.transform.localPosition.y >= 230.0)
+          if (this.transform.localPosition.y >= 230.0f)
             this.Velocity.y = -this.Velocity.y;
           // Vertical speed comes from the time since the last bounce or tap. A tap sets an upward
           // 600, gravity is -1700, and the pig reaches the top of its arc after about 0.35 s.
-          float num = this.Velocity.y + this.Gravity * this.fMovingTime;
-          Vector3 vector3 = new Vector3(this.Velocity.x * Time.deltaTime, num * Time.deltaTime, 0.0f);
+          float fSpeedY = this.Velocity.y + this.Gravity * this.fMovingTime;
+          Vector3 vMove = new Vector3(this.Velocity.x * Time.deltaTime, fSpeedY * Time.deltaTime, 0.0f);
           // Clamps the step so the pig lands exactly at y = 0 and never sinks below it.
-          if ((double) this.transform.localPosition.y + (double) vector3.y < 0.0)
-            vector3.y = -this.transform.localPosition.y;
-          this.transform.localPosition += vector3;
+          if (this.transform.localPosition.y + vMove.y < 0.0f)
+            vMove.y = -this.transform.localPosition.y;
+          this.transform.localPosition += vMove;
         }
       }
       else if (this.NpcInfo.eNpcType == ENPCType.NT_Boss)
       {
         // The boss attacks only from idle mode 1. Range(2, 4) picks mode 2 (left hand) or mode 3
         // (right hand), because the upper bound is exclusive.
-        if (this.NpcInfo.iActMode != 1 || (double) this.ModeElapsedTime < (double) this.fIdleTime)
+        if (this.NpcInfo.iActMode != 1 || this.ModeElapsedTime < this.fIdleTime)
           return;
         this.NpcInfo.iActMode = UnityEngine.Random.Range(2, 4);
         this.StartBossAttack();
@@ -130,9 +130,9 @@ public class NPCManager : MonoBehaviour
           return;
         // Normal pigs go idle, then act after fActTime[0], then finish after fActTime[1]. Mode 3
         // removes the pig.
-        if (this.NpcInfo.iActMode == 1 && (double) this.ModeElapsedTime >= (double) this.NpcInfo.fActTime[0])
+        if (this.NpcInfo.iActMode == 1 && this.ModeElapsedTime >= this.NpcInfo.fActTime[0])
           this.SetActMode(2);
-        else if (this.NpcInfo.iActMode == 2 && (double) this.ModeElapsedTime >= (double) this.NpcInfo.fActTime[1])
+        else if (this.NpcInfo.iActMode == 2 && this.ModeElapsedTime >= this.NpcInfo.fActTime[1])
           this.SetActMode(3);
       }
     }
@@ -143,7 +143,7 @@ public class NPCManager : MonoBehaviour
         if (this.BonusDisappearEffect != null)
           this.BonusDisappearEffect(this.transform.localPosition);
       }
-      else if (this.NpcInfo.eNpcType == ENPCType.NT_Boss && (double) this.ModeElapsedTime < 0.300000011920929)
+      else if (this.NpcInfo.eNpcType == ENPCType.NT_Boss && this.ModeElapsedTime < 0.3f)
       {
         this.ModeElapsedTime += Time.deltaTime;
         return;
@@ -192,7 +192,7 @@ public class NPCManager : MonoBehaviour
       this.NpcInfo.iActMode = 2;
       this.ModeElapsedTime = 0.0f;
       // If fActDamage[0] is zero or less, the action does not hurt the player.
-      if ((double) this.NpcInfo.fActDamage[0] <= 0.0)
+      if (this.NpcInfo.fActDamage[0] <= 0.0f)
         return;
       // The DodgeDamage item may cancel the hit. Each dodge uses up one point of the item's
       // durability.
@@ -218,7 +218,7 @@ public class NPCManager : MonoBehaviour
       // the door.
       if (iMode < 3)
         return;
-      if ((double) this.NpcInfo.fActDamage[1] > 0.0)
+      if (this.NpcInfo.fActDamage[1] > 0.0f)
       {
         if (GameInfo.Singleton.User.HasItemSkill(EItemSkill.DodgeDamage) && GameInfo.Singleton.Prob.Test(GameInfo.Singleton.User.GetItemSkillCaps(EItemSkill.DodgeDamage)))
         {
@@ -254,13 +254,13 @@ public class NPCManager : MonoBehaviour
 
   private void UpdateNpcLifeCount()
   {
-    if ((UnityEngine.Object) this.uiNpcLifeCount != (UnityEngine.Object) null)
+    if (this.uiNpcLifeCount != null)
     {
       // Shows the number of taps still needed, which is health divided by player damage rounded
       // down. For example, 250 / 50 gives "x5".
-      this.uiNpcLifeCount.GetComponent<UILabel>().text = "x" + (object) (this.NpcInfo.iHealth / GameInfo.Singleton.User.Damage);
+      this.uiNpcLifeCount.GetComponent<UILabel>().text = "x" + (this.NpcInfo.iHealth / GameInfo.Singleton.User.Damage);
     }
-    if (!((UnityEngine.Object) this.uiNpcLife != (UnityEngine.Object) null))
+    if (this.uiNpcLife == null)
       return;
     // Picks a life bar sprite in steps of 50 health. Anything at 250 or more shows the full bar.
     if (this.NpcInfo.iHealth >= 250)
@@ -320,13 +320,13 @@ public class NPCManager : MonoBehaviour
 
   private void BonusPointEffect(float fRecover, int iScore)
   {
-    if ((double) fRecover != 0.0)
+    if (fRecover != 0.0f)
     {
-      GameObject gameObject = this.transform.FindChild("EF_Life").gameObject;
+      GameObject obLife = this.transform.FindChild("EF_Life").gameObject;
       // The sprite name has the amount recovered rounded to a whole number, for example 3 gives
       // "EF_L_P3". A matching sprite must exist.
-      gameObject.GetComponent<UISprite>().spriteName = "EF_L_P" + fRecover.ToString("n0");
-      gameObject.animation.Play("ANI_Label_Life");
+      obLife.GetComponent<UISprite>().spriteName = "EF_L_P" + fRecover.ToString("n0");
+      obLife.animation.Play("ANI_Label_Life");
     }
     if (iScore == 0)
       return;
@@ -356,11 +356,11 @@ public class NPCManager : MonoBehaviour
 
   private void BossPointEffect(float fRecover, int iScore)
   {
-    if ((double) fRecover != 0.0)
+    if (fRecover != 0.0f)
     {
-      GameObject gameObject = this.transform.FindChild("EF_Life").gameObject;
-      gameObject.GetComponent<UISprite>().spriteName = "EF_L_P" + fRecover.ToString("n0");
-      gameObject.animation.Play("ANI_Label_Life");
+      GameObject obLife = this.transform.FindChild("EF_Life").gameObject;
+      obLife.GetComponent<UISprite>().spriteName = "EF_L_P" + fRecover.ToString("n0");
+      obLife.animation.Play("ANI_Label_Life");
     }
     if (iScore == 0)
       return;
@@ -417,7 +417,7 @@ public class NPCManager : MonoBehaviour
         AudioSource.PlayClipAtPoint(this.acPigDamage[(int) this.NpcInfo.eNpcType], this.transform.position);
       // fTapDamage is indexed by mode minus 1, so a pig that hurts when tapped in its current mode
       // hurts the player even if the tap kills it.
-      if ((double) this.NpcInfo.fTapDamage[this.NpcInfo.iActMode - 1] > 0.0)
+      if (this.NpcInfo.fTapDamage[this.NpcInfo.iActMode - 1] > 0.0f)
       {
         if (this.NpcInfo.eNpcType == ENPCType.NT_Undead && GameInfo.Singleton.User.SkinSkill == ESkinSkill.IgnoreUndead && GameInfo.Singleton.Prob.Test(GameInfo.Singleton.User.SkinSkillParam))
         {
@@ -433,7 +433,7 @@ public class NPCManager : MonoBehaviour
         this.UserPoint(this.iDoorIndex, this.NpcInfo.iScore, this.NpcInfo.iFever, this.NpcInfo.eNpcType);
       if (this.NpcInfo.iScore > 0 && this.ScoreEffect != null)
         this.ScoreEffect(this.iDoorIndex);
-      if ((double) this.NpcInfo.fRecover > 0.0 && this.RibEffect != null)
+      if (this.NpcInfo.fRecover > 0.0f && this.RibEffect != null)
         this.RibEffect(this.iDoorIndex, this.NpcInfo.fRecover);
       // With kill-all active, killing one pig also clears the rest of the screen.
       if (!this.bKillAll)
@@ -459,7 +459,7 @@ public class NPCManager : MonoBehaviour
       this.UserPoint(this.iDoorIndex, this.NpcInfo.iScore, this.NpcInfo.iFever, this.NpcInfo.eNpcType);
     if (this.NpcInfo.iScore > 0 && this.ScoreEffect != null)
       this.ScoreEffect(this.iDoorIndex);
-    if ((double) this.NpcInfo.fRecover <= 0.0 || this.RibEffect == null)
+    if (this.NpcInfo.fRecover <= 0.0f || this.RibEffect == null)
       return;
     this.RibEffect(this.iDoorIndex, this.NpcInfo.fRecover);
   }
@@ -511,37 +511,37 @@ public class NPCManager : MonoBehaviour
       return;
     if (eOption == EAnimEventOption.AEO_ChangeAnim)
     {
-      string[] strArray = new string[1]{ "/" };
-      string[] stringArray = evt.stringParameter.Split(strArray, StringSplitOptions.RemoveEmptyEntries);
-      if (stringArray.Length <= 0)
+      string[] separators = new string[1]{ "/" };
+      string[] tokens = evt.stringParameter.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+      if (tokens.Length <= 0)
         return;
-      if (stringArray.Length >= this.NpcInfo.iActMode)
-        this.animation.Play(stringArray[this.NpcInfo.iActMode - 1]);
+      if (tokens.Length >= this.NpcInfo.iActMode)
+        this.animation.Play(tokens[this.NpcInfo.iActMode - 1]);
       else
-        this.animation.Play(stringArray[0]);
+        this.animation.Play(tokens[0]);
     }
     else if (eOption == EAnimEventOption.AEO_ChangeFrame)
     {
-      UISprite component = this.obNpc.GetComponent<UISprite>();
-      string[] strArray = new string[1]{ "/" };
-      string[] stringArray = evt.stringParameter.Split(strArray, StringSplitOptions.RemoveEmptyEntries);
-      if (stringArray.Length <= 0)
+      UISprite sprite = this.obNpc.GetComponent<UISprite>();
+      string[] separators = new string[1]{ "/" };
+      string[] tokens = evt.stringParameter.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+      if (tokens.Length <= 0)
         return;
-      if (stringArray.Length >= this.NpcInfo.iActMode)
-        component.spriteName = stringArray[this.NpcInfo.iActMode - 1];
+      if (tokens.Length >= this.NpcInfo.iActMode)
+        sprite.spriteName = tokens[this.NpcInfo.iActMode - 1];
       else
-        component.spriteName = stringArray[0];
+        sprite.spriteName = tokens[0];
     }
     else
     {
       if (eOption != EAnimEventOption.AEO_ChangeChildSprite)
         return;
-      string[] strArray = new string[1]{ "/" };
-      string[] stringArray = evt.stringParameter.Split(strArray, StringSplitOptions.RemoveEmptyEntries);
+      string[] separators = new string[1]{ "/" };
+      string[] tokens = evt.stringParameter.Split(separators, StringSplitOptions.RemoveEmptyEntries);
       // Expects the form "child/sprite". Anything shorter is ignored.
-      if (stringArray.Length < 2)
+      if (tokens.Length < 2)
         return;
-      this.transform.FindChild(stringArray[0]).gameObject.GetComponent<UISprite>().spriteName = stringArray[1];
+      this.transform.FindChild(tokens[0]).gameObject.GetComponent<UISprite>().spriteName = tokens[1];
     }
   }
 
@@ -554,16 +554,16 @@ public class NPCManager : MonoBehaviour
     this.transform.FindChild("EF_Guide_touch_Body").GetComponent<UISprite>().alpha = 0.0f;
     if (this.NpcInfo.iActMode == 2)
     {
-      GameObject gameObject = this.transform.FindChild("EF_Guide_touch_LHand").gameObject;
-      gameObject.GetComponent<UISprite>().alpha = 1f;
-      gameObject.GetComponent<UISprite>().spriteName = "EF_Guide_touch";
+      GameObject obGuide = this.transform.FindChild("EF_Guide_touch_LHand").gameObject;
+      obGuide.GetComponent<UISprite>().alpha = 1f;
+      obGuide.GetComponent<UISprite>().spriteName = "EF_Guide_touch";
       this.animation.Play("ANI_Boss_Attack1");
     }
     else
     {
-      GameObject gameObject = this.transform.FindChild("EF_Guide_touch_RHand").gameObject;
-      gameObject.GetComponent<UISprite>().alpha = 1f;
-      gameObject.GetComponent<UISprite>().spriteName = "EF_Guide_touch";
+      GameObject obGuide = this.transform.FindChild("EF_Guide_touch_RHand").gameObject;
+      obGuide.GetComponent<UISprite>().alpha = 1f;
+      obGuide.GetComponent<UISprite>().spriteName = "EF_Guide_touch";
       this.animation.Play("ANI_Boss_Attack2");
     }
   }
@@ -589,12 +589,12 @@ public class NPCManager : MonoBehaviour
     }
     else
     {
-      float num = this.NpcInfo.fActDamage[this.NpcInfo.iActMode - 2];
+      float fDamage = this.NpcInfo.fActDamage[this.NpcInfo.iActMode - 2];
       if (this.TakeBossDamage != null)
         this.TakeBossDamage(this.NpcInfo.iActMode - 1);
-      GameObject gameObject = this.transform.FindChild("EF_Life").gameObject;
-      gameObject.GetComponent<UISprite>().spriteName = "EF_L_M" + num.ToString("n0");
-      gameObject.animation.Play("ANI_Label_Life");
+      GameObject obLife = this.transform.FindChild("EF_Life").gameObject;
+      obLife.GetComponent<UISprite>().spriteName = "EF_L_M" + fDamage.ToString("n0");
+      obLife.animation.Play("ANI_Label_Life");
     }
     if (this.NpcInfo.iActMode == 2)
     {
@@ -602,8 +602,7 @@ public class NPCManager : MonoBehaviour
     }
     else
     {
-      GameObject gameObject = this.transform.FindChild("EF_Guide_touch_RHand").gameObject;
-      gameObject.GetComponent<UISprite>().alpha = 0.0f;
+      this.transform.FindChild("EF_Guide_touch_RHand").gameObject.GetComponent<UISprite>().alpha = 0.0f;
     }
     // Always returns to idle with a new random wait, so Update can start the next attack.
     this.NpcInfo.iActMode = 1;

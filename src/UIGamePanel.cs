@@ -115,7 +115,7 @@ public class UIGamePanel : UIDraggablePanel
 				AdjustPositionError();
 				// Pages run along negative x, so at x = -852 with a span of 426 the current
 				// segment is 2.
-				iCurSeg = -( (int)(((Component)mPanel).transform.localPosition.x / GridSpan));
+				iCurSeg = -( (int)(mPanel.transform.localPosition.x / GridSpan));
 				
 				if (ScrollPosChanged != null)
 					ScrollPosChanged( iCurSeg );
@@ -133,7 +133,7 @@ public class UIGamePanel : UIDraggablePanel
 				(iCurSeg == iSegments - 3 && dragSpeed.x < 0.0f))
 			{
 				AdjustPositionError();
-				iCurSeg = -( (int)(((Component)mPanel).transform.localPosition.x / GridSpan));
+				iCurSeg = -( (int)(mPanel.transform.localPosition.x / GridSpan));
 				
 				if (ScrollPosChanged != null)
 					ScrollPosChanged( iCurSeg );
@@ -169,7 +169,7 @@ public class UIGamePanel : UIDraggablePanel
 						
 						// The drag start position is used to limit the target between the first
 						// and the last reachable page.
-						int toleft = (int)(((Component)mPanel).transform.localPosition.x - dragDisplace.x);
+						int toleft = (int)(mPanel.transform.localPosition.x - dragDisplace.x);
 						int maxleft = -((iSegments - 3) * GridSpan);
 						
 						if (toleft + iSnapDist < maxleft)
@@ -245,7 +245,7 @@ public class UIGamePanel : UIDraggablePanel
 				fSnapElapsedTime = 0.0f;
 				bSnapInProgress = false;
 				
-				iCurSeg = -( (int)(((Component)mPanel).transform.localPosition.x / GridSpan));
+				iCurSeg = -( (int)(mPanel.transform.localPosition.x / GridSpan));
 				
 				if (ScrollPosChanged != null)
 					ScrollPosChanged( iCurSeg );
