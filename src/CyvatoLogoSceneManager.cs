@@ -11,11 +11,11 @@ public class CyvatoLogoSceneManager : MonoBehaviour
 
 	void Start()
 	{
-		float scale1 = 1280.0f / Screen.width;
-		float scale2 = 720.0f / Screen.height;
+		float fWidthRatio = 1280.0f / Screen.width;
+		float fHeightRatio = 720.0f / Screen.height;
 		// Uses the larger of the two ratios so the whole 1280x720 layout fits; e.g. 640x480 gives
 		// 2.0 and 1.5, so the size is 2.0.
-		float scale = (scale2 > scale1) ? scale2 : scale1;
+		float scale = (fHeightRatio > fWidthRatio) ? fHeightRatio : fWidthRatio;
 
 		uiRoot.automatic = true;
 		uiRoot.manualHeight = 720;

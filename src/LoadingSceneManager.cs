@@ -12,9 +12,9 @@ public class LoadingSceneManager : MonoBehaviour
 
 	void Start()
 	{
-		float scale1 = 1280.0f / Screen.width;
-		float scale2 = 720.0f / Screen.height;
-		float scale = (scale2 > scale1) ? scale2 : scale1;
+		float fWidthRatio = 1280.0f / Screen.width;
+		float fHeightRatio = 720.0f / Screen.height;
+		float scale = (fHeightRatio > fWidthRatio) ? fHeightRatio : fWidthRatio;
 
 		uiRoot.automatic = true;
 		uiRoot.manualHeight = 720;

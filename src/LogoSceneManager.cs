@@ -12,11 +12,11 @@ public class LogoSceneManager : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		float scale1 = 1280.0f / Screen.width;
-		float scale2 = 720.0f / Screen.height;
+		float fWidthRatio = 1280.0f / Screen.width;
+		float fHeightRatio = 720.0f / Screen.height;
 		// Picks the larger ratio so neither axis of the 1280x720 layout is cut off; e.g. 1920x1080
 		// gives 0.667 for both.
-		float scale = (scale2 > scale1) ? scale2 : scale1;
+		float scale = (fHeightRatio > fWidthRatio) ? fHeightRatio : fWidthRatio;
 
 		uiRoot.automatic = true;
 		uiRoot.manualHeight = 720;

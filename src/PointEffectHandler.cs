@@ -44,9 +44,9 @@ public class PointEffectHandler : MonoBehaviour {
 		
 			MoveElapsedTime += delta;
 			
-			float accX = Velocity.x + Accel.x * MoveElapsedTime;
-			Vector3 pos = new Vector3(accX* delta , Velocity.y * delta , 0);
-			transform.localPosition += pos;
+			float speedX = Velocity.x + Accel.x * MoveElapsedTime;
+			Vector3 move = new Vector3(speedX* delta , Velocity.y * delta , 0);
+			transform.localPosition += move;
 			
 			transform.RotateAroundLocal( new Vector3(0f,  0f, 1f), 1.0f);
 			// Arrival is judged on Y only, so the target must lie above the start.

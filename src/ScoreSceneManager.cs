@@ -51,13 +51,13 @@ public class ScoreSceneManager : MonoBehaviour
 				// With an even stage count, Next is hidden at the midpoint and last stage, e.g. 6
 				// stages gives none after stage 3 or 6. With an odd count it is hidden only after
 				// the last.
-				bool bCond1 = (GameInfo.Singleton.Stages % 2 == 0)
+				bool bShowNextEven = (GameInfo.Singleton.Stages % 2 == 0)
 					&& (info.iStage != (GameInfo.Singleton.Stages / 2))
 					&& (info.iStage != GameInfo.Singleton.Stages);
-				bool bCond2 = (GameInfo.Singleton.Stages % 2 == 1)
+				bool bShowNextOdd = (GameInfo.Singleton.Stages % 2 == 1)
 					&& (info.iStage < GameInfo.Singleton.Stages);
 
-				if (info.Status.bCleared && (bCond1 || bCond2)) {
+				if (info.Status.bCleared && (bShowNextEven || bShowNextOdd)) {
 					uiCamera.transform.GetChild (0)
 						.FindChild ("UI_Panel")
 						.FindChild ("BTN_Retry")

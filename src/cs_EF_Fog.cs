@@ -16,9 +16,9 @@ public class cs_EF_Fog : MonoBehaviour {
 	/// <summary>
 	/// Setting alpha here shows the frame even if an earlier event hid it.
 	/// </summary>
-	void ANI_EF_Fog(int IC)
+	void ANI_EF_Fog(int iFrame)
 	{
-		GetComponent<UISprite>().spriteName = "EF_FogDamage_" + IC.ToString();
+		GetComponent<UISprite>().spriteName = "EF_FogDamage_" + iFrame.ToString();
 		GetComponent<UISprite>().alpha = 1.0f;
 	}
 	void Opacity_100()

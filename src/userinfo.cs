@@ -606,7 +606,7 @@ public class UserInfo
 		if (EquipSkin == null) return ItemEquipError.NoSkin;
 		if (iInventory < 0 || iInventory >= InvenItems.Count)
 			return ItemEquipError.InvalidArg;
-		int iCopiedSlot = -1;
+		int iDestSlot = -1;
 		int iEmptySlot = -1;
 		SItemInfo itemInfo = GameInfo.Singleton.GetItemInfo(InvenItems[iInventory].iIndex);
 		// Picks a target slot: first an unlocked slot holding a different item with the same
@@ -629,17 +629,17 @@ public class UserInfo
 						return ItemEquipError.UniqueDuplicated;
 					if (itemInfo.iIndex != slottedInfo.iIndex &&
 						itemInfo.eSkill == slottedInfo.eSkill &&
-						iCopiedSlot == -1)
-						iCopiedSlot = i;
+						iDestSlot == -1)
+						iDestSlot = i;
 				}
 			}
 		}
-		if (iCopiedSlot == -1)
-			iCopiedSlot = iEmptySlot;
-		if (iCopiedSlot == -1)
-			iCopiedSlot = 0;
+		if (iDestSlot == -1)
+			iDestSlot = iEmptySlot;
+		if (iDestSlot == -1)
+			iDestSlot = 0;
 
-		return EquipItem(iCopiedSlot, iInventory);
+		return EquipItem(iDestSlot, iInventory);
 	}
 
 	public ItemEquipError EquipItem(int iDestSlot, int iInventory)
@@ -1286,18 +1286,18 @@ public class UserInfo
 					// index moves past the separator. A value with no quote in a chunk gets its
 					// separator dropped and reading goes on, so ':' and ',' inside names are lost
 					// from the value.
-					int iQuote = strJSON.IndexOfAny(new char[] { ':', ',' }, index);
-					string strContent = strJSON.Substring(index, iQuote - index);
-					int iPos = strContent.LastIndexOf('"');
-					if (iPos == -1)
+					int iSeparator = strJSON.IndexOfAny(new char[] { ':', ',' }, index);
+					string strContent = strJSON.Substring(index, iSeparator - index);
+					int iQuote = strContent.LastIndexOf('"');
+					if (iQuote == -1)
 					{
 						sbOut.Append(strContent);
-						index = iQuote + 1;
+						index = iSeparator + 1;
 					}
 					else
 					{
-						sbOut.Append(strContent.Substring(0, iPos));
-						index = iQuote + 1;
+						sbOut.Append(strContent.Substring(0, iQuote));
+						index = iSeparator + 1;
 						return sbOut.ToString();
 					}
 				}
