@@ -29,10 +29,10 @@ public static partial class Scenes
 		for (int i = 0; i < npcs.Length; i++)
 			manager.NpcClass[i] = PlayPrefab<NPCManager>(prefabs, npcs[i]);
 		// The boss is tapped on its parts only.
-		manager.NpcClass[10].AddComponent<BoxCollider>().enabled = false;
+		manager.NpcClass[(int)ENPCType.NT_Boss].AddComponent<BoxCollider>().enabled = false;
 		string[] parts = { "Boss_Mam_Body", "Boss_Mam_Head", "Boss_Mam_LHand", "Boss_Mam_RHand" };
 		for (int i = 0; i < parts.Length; i++)
-			PlayPrefab<BossNPCEventHandler>(manager.NpcClass[10], parts[i]).GetComponent<BossNPCEventHandler>().ePart = (EEventPart)i;
+			PlayPrefab<BossNPCEventHandler>(manager.NpcClass[(int)ENPCType.NT_Boss], parts[i]).GetComponent<BossNPCEventHandler>().ePart = (EEventPart)i;
 
 		manager.uiStartCountDown = PlayPrefab<cs_EF_Count>(prefabs, "EF_Count");
 		cs_EF_Clear_Message end = PlayPrefab<cs_EF_Clear_Message>(prefabs, "EF_Clear_Message").GetComponent<cs_EF_Clear_Message>();

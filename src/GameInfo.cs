@@ -163,14 +163,14 @@ public class GameInfo : MonoBehaviour
 
 	void OnLevelWasLoaded(int level) 
 	{
-		SceneName name = (SceneName)level;
+		SceneName scene = (SceneName)level;
 
-		History = name;
+		History = scene;
 
 		if(option.bEnableBgm) {
-			AudioSource source = (AudioSource)gameObject.GetComponent<AudioSource>();
+			AudioSource source = gameObject.GetComponent<AudioSource>();
 
-			switch(name) {
+			switch(scene) {
 				case SceneName.OTTWolf:
 				case SceneName.TutorialScene_PlayGame:
 					if(source.isPlaying) {
@@ -208,7 +208,7 @@ public class GameInfo : MonoBehaviour
 
 	public void TurnOnBgm(bool bPlay)
 	{
-		AudioSource source = (AudioSource)gameObject.GetComponent<AudioSource>();
+		AudioSource source = gameObject.GetComponent<AudioSource>();
 		if(bPlay && !source.isPlaying) {
 			source.clip = acBGM[1];
 			source.Play();

@@ -131,9 +131,9 @@ public class MainGameManager : MonoBehaviour {
     {
         // Fit the 1280x720 layout by taking the larger of the two scale ratios; at 1280x720 both
         // are 1.0, and at 640x360 both are 2.0, giving an orthographic size of 2.
-        float fScreenRatio = (float)1280 / Screen.width;
+        float fWidthRatio = (float)1280 / Screen.width;
         float fHeightRatio = (float)720 / Screen.height;
-        float fOrthoSize = fHeightRatio > fScreenRatio ? fHeightRatio : fScreenRatio;
+        float fOrthoSize = fHeightRatio > fWidthRatio ? fHeightRatio : fWidthRatio;
 
         uiRoot.automatic = true; // 얘가 true이면 어떤 해상도에서도 일정하게 나오는 것 같음.
         uiRoot.manualHeight = 720;
@@ -905,7 +905,7 @@ public class MainGameManager : MonoBehaviour {
             EffectInst.transform.parent = Doors[i].DoorInst.transform;
             EffectInst.transform.localScale =  new Vector3(400.0f, 400.0f, 1.0f);
             EffectInst.transform.localPosition 
-                = EffectInst.transform.localPosition = new Vector3(0.0f, -241.0f, -150.0f);
+                = new Vector3(0.0f, -241.0f, -150.0f);
             
             EffectInst.animation["ANI_EF_User_Fog_1"].speed = fFogSpeed;
             EffectInst.animation.Play("ANI_EF_User_Fog_1");

@@ -51,8 +51,8 @@ public class MainMenuManager : MonoBehaviour {
 		// The UI is laid out for 1280x720, and the larger of the two ratios wins so the whole
 		// layout stays on screen. For example, 800x480 gives 1.6 and 1.5, so the scale is 1.6,
 		// while 1920x1080 gives 0.667 on both axes.
-		float fRatioW = 1280.0f / (float)Screen.width;
-		float fRatioH = 720.0f / (float)Screen.height;
+		float fRatioW = 1280.0f / Screen.width;
+		float fRatioH = 720.0f / Screen.height;
 		float fScale = (fRatioH > fRatioW ? fRatioH : fRatioW);
 		uiRoot.automatic = true;
 		uiRoot.manualHeight = 720;

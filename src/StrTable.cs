@@ -29,7 +29,7 @@ public class StrTable
 				return string.Empty;
 			}
 
-			return table[(int)i];
+			return table[index];
 		}
 		set { table[(int)i] = value; }
 	}

@@ -851,14 +851,14 @@ public class TutorialSceneManager : MonoBehaviour {
 		else if(cp == EComboPoint.CP_Normal) StageInfo.Status.iScore += iScore + iScore * iComboCount / 10;
 		else StageInfo.Status.iScore += iScore;
 		
-		fFever += (float)iFever * 0.01f;
+		fFever += iFever * 0.01f;
 		if(eNpcType != ENPCType.NT_Bonus && eNpcType != ENPCType.NT_Boss && cp != EComboPoint.CP_None) ComboEffect(iDoor);
 		RenderUserScore();
 	}
 	
 	private void UserDamage(int iDoor, int iFeverDec) {
 		iUserHealth--;
-		fFever -= (float)iFeverDec * 0.01f;
+		fFever -= iFeverDec * 0.01f;
 		
 		iComboCount = 0;
 		
