@@ -113,7 +113,7 @@ public class BootTests
 			SMSReturn answer = new SMSReturn();
 			GameInfo.Singleton.SMSHandler = ret => answer = ret;
 			GameInfo.Singleton.SMS.TryPayment(GameInfo.Singleton.GetSaleItemInfo(GameInfo.SaleItemActivateGame), true);
-			// The start can't forge the carrier's answer.
+			// The host program can't forge the carrier's answer.
 			run.Do("send GameInfo OnSMSPayReturn 001|1", "wait 0.1");
 			Assert.Contains("Not a message of the engine", run.Output.ToString());
 			Assert.Equal("001", answer.PayName);

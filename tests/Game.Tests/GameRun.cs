@@ -7,8 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One run of the game as the start runs it: booted through the example's host into its own save
-/// folder, driven by the start's typed commands, with what it printed kept.
+/// One run of the game as the host program runs it: booted through the example's host into its
+/// own save folder, driven by its typed commands, with what it printed kept.
 /// </summary>
 public sealed class GameRun : IDisposable
 {

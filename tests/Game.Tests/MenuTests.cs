@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The main menu's jobs, run from the title as the start runs them.</summary>
+/// <summary>The main menu's jobs, run from the title as the host program runs them.</summary>
 public class MenuTests
 {
 	const string P = "MainMenuManager/Camera/Panel/";

@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// The tutorial play scene (TutorialScene_PlayGame), reached by the title's Start with a new
-/// profile and played with the start's typed commands.
+/// profile and played with the host program's typed commands.
 /// </summary>
 public class TutorialTests
 {
