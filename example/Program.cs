@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The host program: boots the game with its saves in the folder "save" beside this program, then runs the
+/// The host program: boots the game with its saves in the folder "save" beside it, then runs the
 /// commands typed on standard input, one a line, until input ends or the game quits.
 /// </summary>
 public static class Program
